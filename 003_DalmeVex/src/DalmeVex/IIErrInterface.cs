@@ -13,4 +13,7 @@ namespace DalmeVex
             return new ErrHandler<string>();
         }
     }
+
+    /// <summary>Marks the types that may call the extension above.</summary>
+    public interface IIERR { }
 }

@@ -13,4 +13,7 @@ namespace DalmeVex
             return new GlobalVar();
         }
     }
+
+    /// <summary>Marks the types that may call the extension above.</summary>
+    public interface IMMarker { }
 }

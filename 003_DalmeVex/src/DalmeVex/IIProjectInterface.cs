@@ -15,4 +15,7 @@ namespace DalmeVex
         }
 
     }
+
+    /// <summary>Marks the types that may call the extension above.</summary>
+    public interface IProjectMarker { }
 }

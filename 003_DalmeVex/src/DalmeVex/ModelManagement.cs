@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ConLink;
-using ConLink.Core.Net;
 using ConLink.Enthernet;
 using LogicComputer;
 using DataLinkMesWork;
@@ -1115,7 +1114,7 @@ namespace DalmeVex
                 string networkArea = "自动标记";
                 string sampling = dt.Rows[i]["CollectMethodRemark"].ToString();
                 string samplingPeriod = dt.Rows[i]["CollectPeriod"].ToString();
-                SqlOperation.SqlSignal.AddOrUpdateSignal(tagID, check, name, comment, devPhysicsAddr, realData, uploadFlag, networkArea, sampling, samplingPeriod);
+                SqlOperation.SqlSignal.AddOrUpdateSignal(tagID, check, name, comment, devPhysicsAddr, realData, uploadFlag, networkArea, sampling, samplingPeriod, dt.Rows[i]["DeviceName"].ToString());
             }
         }
 

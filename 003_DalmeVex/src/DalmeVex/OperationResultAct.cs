@@ -1,26 +1,17 @@
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Data.SqlClient;
-using Logistics;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
-using ConvertA;
 using ConLink;
 using NPOI.HPSF;
 
-using DataLinkMesWork.Tool;
 using System.IO.Ports;
-using WinFormEnvironment;
 using DalmeVex;
-using CommandMES;
 using Newtonsoft.Json;
-using System.Web.Script.Serialization;
 using RobotBasic;
-using BaiduApplicationXPath;
-using BaiduApplicationExceptionRobot;
 using DataLinkMesWork;
-using BaiduDual.RobotFile;
 
 namespace DalmeVex
 {

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SqlOperation;
+using static DalmeVex.SqlOperation;
 using ModelBasic;
 
 namespace DalmeVex

@@ -5,15 +5,11 @@ using System.Windows.Forms;
 using ConLink;
 
 using ModelBasic;
-using FormBasicA;
-using DataBaseLink;
-using DataAccess;
 
 using DalmeVex;
 
 namespace Global
 {
-    using BaseA = ModelBasic.BaseA;
 
     // 用于项目、窗体中
     public class ProjectVar : TheVar, IProjectVar

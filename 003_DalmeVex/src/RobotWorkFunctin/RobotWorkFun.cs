@@ -4,7 +4,6 @@ using RobotBasic;
 
 using RobotBasicFun = RobotBasic.RobotBasicFun;
 using MathWorks.MATLAB.NET.Arrays;
-using MathWorks.MATLAB.NET.Utility;
 using Newtonsoft.Json;
 using System.Linq;
 
