@@ -1172,7 +1172,7 @@ namespace DalmeVex
                     return;
             }
 
-            connectionString = connectionStringCurr;
+            connectionString = SqlOperation.connectionString = connectionStringCurr;
 
 
             if (!SqlOperation.SelectConnect(connectionString))
