@@ -199,8 +199,8 @@ namespace DoWhatPlc
         {
             TagTypeCodeID = tagTypeCodeID;
             // A null tagValue throws here before any property is set. ValueType takes the runtime
-            // type name (Int32, Boolean, Single, String, DateTime), not a C# keyword, and this is
-            // the name GetTypeValue later switches on.
+            // type name (Int32, Boolean, Single, String, DateTime), which GetTypeValue takes as well
+            // as the C# keyword.
             TagValue = tagValue.ToString();
             ValueType = tagValue.GetType().Name;
             TagID = tagID;
@@ -264,10 +264,9 @@ namespace DoWhatPlc
             OpName = opName;
             try
             {
-                // Convert.ToDateTime returns DateTime.MinValue for null but throws for an empty or
-                // unparsable string. The catch then uses the local time of the receiving side, so
-                // TimeStamp is not always the moment the value was produced.
-                TimeStamp = Convert.ToDateTime(timeStamp);
+                // ReturnValueString's form is read first; an empty or unparsable string falls to the
+                // local time of the receiving side.
+                TimeStamp = DateTime.TryParseExact(timeStamp, "yyyy-MM-dd HH:mm:ss fff", null, System.Globalization.DateTimeStyles.None, out DateTime sent) ? sent : Convert.ToDateTime(timeStamp);
             }
             catch
             {
@@ -277,10 +276,10 @@ namespace DoWhatPlc
         }
         public ReturnValueString ReturnValueToString()
         {
-            // This builds a fresh ReturnValueString, so TimeStamp becomes the current time rather
-            // than this object's TimeStamp. ValueType is taken again from the runtime type of
-            // TagValue.
+            // ValueType is taken again from the runtime type of TagValue; the TimeStamp is this
+            // object's.
             ReturnValueString pVele = new ReturnValueString(TagID, TagValue, OpName, TagTypeCodeID);
+            pVele.TimeStamp = TimeStamp.ToString("yyyy-MM-dd HH:mm:ss fff");
             return pVele;
         }
         /// <summary>
@@ -291,14 +290,13 @@ namespace DoWhatPlc
         /// <returns></returns>
         public static object GetTypeValue(string type, string tagValue)
         {
-            // The match is case-insensitive, but only the keyword spellings listed are recognised.
-            // Runtime names coming from ReturnValueString, such as "Int32", "Boolean", "Single",
-            // "UInt32" or "Int64", match no case and fall to default, so the value comes back as
-            // the original string. "Byte", "SByte", "Char", "Decimal", "Double", "Int16",
-            // "UInt16", "String" and "DateTime" do match. A null type throws.
+            // The match is case-insensitive and takes both the keyword spellings and the runtime
+            // names that ReturnValueString stores ("Int32", "Boolean", "Single", ...). A null type
+            // throws.
             switch (type.ToLower())
             {
                 case "bool":
+                case "boolean":
                     return Convert.ToBoolean(tagValue);
                 case "byte":
                     return Convert.ToByte(tagValue);
@@ -315,24 +313,27 @@ namespace DoWhatPlc
                 case "double":
                     return Convert.ToDouble(tagValue);
                 case "float":
+                case "single":
                     return Convert.ToSingle(tagValue);
                 case "int":
-                    return Convert.ToInt32(tagValue);
-                case "int16":
-                    // An "int16" value is returned boxed as Int32, not Int16. Casting the result
-                    // to short fails, and it is the "short" case that yields Int16.
+                case "int32":
                     return Convert.ToInt32(tagValue);
                 case "uint":
+                case "uint32":
                     return Convert.ToUInt32(tagValue);
                 case "long":
+                case "int64":
                     return Convert.ToInt64(tagValue);
                 case "ulong":
+                case "uint64":
                     return Convert.ToUInt64(tagValue);
                 case "object":
                     return tagValue;
                 case "short":
+                case "int16":
                     return Convert.ToInt16(tagValue);
                 case "ushort":
+                case "uint16":
                     return Convert.ToUInt16(tagValue);
                 case "string":
                     return tagValue;
