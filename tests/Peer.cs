@@ -12,6 +12,7 @@ public sealed class Peer : IDisposable
     private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
     private TcpClient client;
     public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+    public readonly ManualResetEventSlim Closed = new ManualResetEventSlim();
     public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
     public string Address => "127.0.0.1:" + Port + ",DalmeVex";
 
@@ -33,6 +34,7 @@ public sealed class Peer : IDisposable
                 }
             }
             catch (Exception) { }
+            Closed.Set();
         }) { IsBackground = true }.Start();
     }
 

@@ -29,7 +29,7 @@ public class SqlTests
     public void Settings()
     {
         var config = SqlSetParam.Select_Config_To_Program_Use();
-        Assert.Equal(14, config.Count);
+        Assert.Equal(15, config.Count);
         Assert.Equal("127.0.0.1:9000,DalmeVex", config["ClientAddress"]);
         SqlSetParam.Update_Config("PlayFrameTime", "40");
         SqlSetParam.Update_Config("CmdSub", "it's");

@@ -16,7 +16,7 @@ CREATE TABLE t_ModelRobotRelation (ModelCode INTEGER, RobotModel TEXT, ProjectCo
 CREATE TABLE Robot_BrandList (RobotBrand TEXT);
 CREATE TABLE Robot_ModelList (RobotModel TEXT);
 CREATE TABLE t_ModelProcess (ProcessCode INTEGER, CraftCode INTEGER, ProcessName TEXT DEFAULT '', SequenceNo INTEGER DEFAULT 0,
-  UseTime INTEGER DEFAULT 0, FrameMark INTEGER DEFAULT 0, ModelCode INTEGER DEFAULT 0, ModelName TEXT DEFAULT '',
+  UseTime INTEGER DEFAULT 0, ModelCode INTEGER DEFAULT 0, ModelName TEXT DEFAULT '',
   X REAL DEFAULT 0, Y REAL DEFAULT 0, Z REAL DEFAULT 0, RX REAL DEFAULT 0, RY REAL DEFAULT 0, RZ REAL DEFAULT 0,
   BaseX REAL DEFAULT 0, BaseY REAL DEFAULT 0, BaseZ REAL DEFAULT 0, BaseRX REAL DEFAULT 0, BaseRY REAL DEFAULT 0, BaseRZ REAL DEFAULT 0,
   TimeX REAL DEFAULT 0, TimeY REAL DEFAULT 0, TimeZ REAL DEFAULT 0, TimeRX REAL DEFAULT 0, TimeRY REAL DEFAULT 0, TimeRZ REAL DEFAULT 0,
@@ -43,7 +43,7 @@ CREATE TABLE t_Simulation_Panel (OpName TEXT, ProjectCode INTEGER);
 CREATE TABLE t_Device_SignalSim (DeviceName TEXT, ID INTEGER, Type INTEGER, TagID INTEGER, TagValue TEXT, StartTime INTEGER,
   KeepTime INTEGER, ProjectCode INTEGER);
 CREATE TABLE t_Tag_Trigger_Handler (ID INTEGER, Type INTEGER, TagID TEXT, TagValue TEXT, HandlerCode INTEGER, HandlerValue TEXT,
-  HandlerType INTEGER DEFAULT 0, TagValueEnd TEXT DEFAULT '', HandlerValueEnd TEXT DEFAULT '', ProjectCode INTEGER);
+  ProjectCode INTEGER);
 CREATE TABLE t_WareHouse (ProjectCode INTEGER);
 CREATE TABLE Z_Save_Tag (ID INTEGER, OpName TEXT, TagID INTEGER, TagValue TEXT, Elapse INTEGER, SaveTime TEXT,
   OperationTime TEXT, ProjectCode INTEGER);
@@ -74,4 +74,5 @@ INSERT INTO t_Program_Config (ProjectCode, ConfigKey, ConfigValue) VALUES
   (1, 'CmdHead', '//'),
   (1, 'CmdSub', 'DalmeVex'),
   (1, 'ClientAddress', '127.0.0.1:9000,DalmeVex'),
-  (1, 'WebView', 'False');
+  (1, 'WebView', 'False'),
+  (1, 'CommunicationMode', 'Tcpip');

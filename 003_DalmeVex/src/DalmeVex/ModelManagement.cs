@@ -245,7 +245,7 @@ namespace DalmeVex
                 p0[4] = Convert.ToDouble(dt.Rows[i]["RY"]);
                 p0[5] = Convert.ToDouble(dt.Rows[i]["RZ"]);
                 var p = new double[6];
-                int times = Convert.ToInt32(dt.Rows[i + 1]["FrameMark"]);
+                int times = Convert.ToInt32(dt.Rows[i + 1]["UseTime"]);
                 p[0] = Convert.ToDouble(dt.Rows[i + 1]["X"]) / 1000;
                 p[1] = Convert.ToDouble(dt.Rows[i + 1]["Y"]) / 1000;
                 p[2] = Convert.ToDouble(dt.Rows[i + 1]["Z"]) / 1000;
@@ -295,7 +295,7 @@ namespace DalmeVex
                 p0[4] = Convert.ToDouble(dt.Rows[i]["RY"]);
                 p0[5] = Convert.ToDouble(dt.Rows[i]["RZ"]);
                 var p = new double[6];
-                int times = Convert.ToInt32(dt.Rows[i + 1]["FrameMark"]);
+                int times = Convert.ToInt32(dt.Rows[i + 1]["UseTime"]);
                 p[0] = Convert.ToDouble(dt.Rows[i + 1]["X"]) / 1000;
                 p[1] = Convert.ToDouble(dt.Rows[i + 1]["Y"]) / 1000;
                 p[2] = Convert.ToDouble(dt.Rows[i + 1]["Z"]) / 1000;
@@ -854,7 +854,7 @@ namespace DalmeVex
                 double p0_RX = Convert.ToDouble(dt.Rows[i]["RX"]);
                 double p0_RY = Convert.ToDouble(dt.Rows[i]["RY"]);
                 double p0_RZ = Convert.ToDouble(dt.Rows[i]["RZ"]);
-                int useTime = Convert.ToInt32(dt.Rows[i + 1]["FrameMark"]);
+                int useTime = Convert.ToInt32(dt.Rows[i + 1]["UseTime"]);
                 double p0_Tx = Convert.ToDouble(dt.Rows[i + 1]["X"]);
                 double p0_Ty = Convert.ToDouble(dt.Rows[i + 1]["Y"]);
                 double p0_Tz = Convert.ToDouble(dt.Rows[i + 1]["Z"]);
@@ -1017,11 +1017,11 @@ namespace DalmeVex
                 g_ListResult.Add(new OperationResult<string, int, string, string, int, string, string>()
                 {
                     ID = dt.Rows[i]["ID"].ToString(),
-                    HandlerType = Convert.ToInt32(dt.Rows[i]["HandlerType"]),
+                    HandlerType = Convert.ToInt32(dt.Rows[i]["Type"]),
                     TagID = dt.Rows[i]["TagID"].ToString(),
-                    TagValue = dt.Rows[i]["TagValueEnd"].ToString(),
+                    TagValue = dt.Rows[i]["TagValue"].ToString(),
                     HandlerCode = Convert.ToInt32(dt.Rows[i]["HandlerCode"]),
-                    HandlerValue = dt.Rows[i]["HandlerValueEnd"].ToString(),
+                    HandlerValue = dt.Rows[i]["HandlerValue"].ToString(),
                     HandlerName = "none"
 
                 });
@@ -1230,7 +1230,7 @@ namespace DalmeVex
             prefix = dc_Config["CmdHead"];
             objectHeader = dc_Config["CmdSub"];
             playFrameTime = Convert.ToInt32(dc_Config["PlayFrameTime"]);
-            InitCommunication(dc_Config["是否回放"]);
+            InitCommunication(dc_Config["CommunicationMode"]);
             SelectTagID_Handler();
 
         }
@@ -1446,7 +1446,7 @@ namespace DalmeVex
                 double p0_RX = Convert.ToDouble(dt.Rows[i]["RX"]);
                 double p0_RY = Convert.ToDouble(dt.Rows[i]["RY"]);
                 double p0_RZ = Convert.ToDouble(dt.Rows[i]["RZ"]);
-                int useTime = Convert.ToInt32(dt.Rows[i + 1]["FrameMark"]);
+                int useTime = Convert.ToInt32(dt.Rows[i + 1]["UseTime"]);
                 double p0_Tx = Convert.ToDouble(dt.Rows[i + 1]["X"]);
                 double p0_Ty = Convert.ToDouble(dt.Rows[i + 1]["Y"]);
                 double p0_Tz = Convert.ToDouble(dt.Rows[i + 1]["Z"]);
@@ -2065,7 +2065,7 @@ namespace DalmeVex
                 double rx0 = Convert.ToDouble(dt.Rows[i]["RX"]);
                 double ry0 = Convert.ToDouble(dt.Rows[i]["RY"]);
                 double rz0 = Convert.ToDouble(dt.Rows[i]["RZ"]);
-                int useTime = Convert.ToInt32(dt.Rows[i + 1]["FrameMark"]);
+                int useTime = Convert.ToInt32(dt.Rows[i + 1]["UseTime"]);
                 double x = Convert.ToDouble(dt.Rows[i + 1]["X"]);
                 double y = Convert.ToDouble(dt.Rows[i + 1]["Y"]);
                 double z = Convert.ToDouble(dt.Rows[i + 1]["Z"]);
@@ -2156,6 +2156,12 @@ namespace DalmeVex
                 string str1 = dataSplit[0];
                 switch (str1)
                 {
+                    case Cmd_RequestModelName:
+                        SendMsg(BuildModelNameDataMsg(str1));
+                        break;
+                    case Cmd_RequestModelVisible:
+                        SendMsg(BuildModelNameVisibleMsg(str1));
+                        break;
                     case Cmd_ReceivePosition:
                         {
                             string str = dataSplit[1];
@@ -2358,19 +2364,20 @@ namespace DalmeVex
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double[] InverseKinematics_BT(int modelCode, double[] pt1, double[] _base, out bool success)
         {
-            success = false;
-            double[] j = new double[6];
-            return j;
+            return RobotSolver.InverseKinematics_BT(modelCode, pt1, _base, out success);
         }
+
+        private static Robot_I_P_Sln robotSolver;
+
+        // Made once: its constructor fills static tables that a second one would add to again.
+        private static Robot_I_P_Sln RobotSolver => robotSolver ?? (robotSolver = new Robot_I_P_Sln());
 
         //正运动学
         [MethodImpl(MethodImplOptions.NoInlining)]
 
         public double[] PositiveSolution_BT(int modelCode, double[] j, double[] _base, out bool success)
         {
-            success = false;
-            double[] p = new double[6];
-            return p;
+            return RobotSolver.fkine_R1_BT(modelCode, j, _base, out success);
         }
 
 
@@ -2379,13 +2386,13 @@ namespace DalmeVex
         private List<double[]> InterpolateJoints(int modelCode, double[] start
     , double[] end, double[] timePoint, int frames)
         {
-            List<double[]> jointData = new List<double[]>();
-            return jointData;
+            return RobotSolver.ikine_P2_BT(modelCode, start, end, timePoint, frames);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void plot_R_BT(int modelCode, List<double[]> listGrop)
         {
+            RobotSolver.plot_R_BT(modelCode, listGrop);
         }
 
 

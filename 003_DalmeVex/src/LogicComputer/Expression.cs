@@ -20,7 +20,7 @@ namespace LogicComputer
 			options.GenerateInMemory = true;
 			options.ReferencedAssemblies.Add("System.dll");
 			options.ReferencedAssemblies.Add(Assembly.GetExecutingAssembly().Location);
-			string str = string.Format("using System;\nusing System.IO;\nusing System.Collections;\nnamespace LogicComputer\n{{\n    public class {0}\n    {{\n        public {1}(string tagName)\n        {{\n            {2}\n        }}\n    }}\n}}", new object[]
+			string str = string.Format("using System;\nusing System.IO;\nusing System.Collections;\nnamespace LogicComputer\n{{\n    public class {0}\n    {{\n        public bool {1}(string tagName)\n        {{\n            {2}\n        }}\n    }}\n}}", new object[]
 			{
 				strClassName,
 				strMethodName,
@@ -40,7 +40,7 @@ namespace LogicComputer
 				}
 				throw new Exception(error);
 			}
-			this.Instance = results.CompiledAssembly.CreateInstance(strClassName);
+			this.Instance = results.CompiledAssembly.CreateInstance("LogicComputer." + strClassName);
 			this.MethodInfoInstance = this.Instance.GetType().GetMethod(strMethodName);
 		}
 
