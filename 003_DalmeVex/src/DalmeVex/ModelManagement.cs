@@ -499,7 +499,7 @@ namespace DalmeVex
                 DataTable dt_0 = JsonHelper.JsonToDataTable(json_ChildTable);     //然后转成datatable 
                 string[] columnsNames = GetColumnsByDataTable(dt_0);
                 string strName = String.Join(",", columnsNames.ToList().ToArray());//Command的列名语句
-                if (tableName == "Program_Config") SqlOperation.TransferProject.Delete_Curr_Program_Config();
+                if (tableName == "t_Program_Config") SqlOperation.TransferProject.Delete_Curr_Program_Config();
                 T_ProgressBar_2.ShowProgressSet(dt_0.Rows.Count);
                 for (int j = 0; j < dt_0.Rows.Count; j++)
                 {

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DalmeVex;
+using ModelBasic;
+using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
+using NPOI.XSSF.UserModel;
+using Xunit;
+using static DalmeVex.SqlOperation;
+
+/// <summary>Publishing, export and import, history and playback, and the version windows.</summary>
+public class PublishTests
+{
+    private static void CraftWithPoints()
+    {
+        SqlModel.AddDataTo_ModelTree("null", "Robot1", 3);
+        SqlModel.AddDataTo_ModelTree("null", "Robot01", 3);
+        SqlCraft.AddCraft(0, "Weld", 2, 1, 0, 0, 0, 0, 0, 0);
+        TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode", "1,1,0,0,1");
+        TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode", "1,2,100,2000,1");
+        SqlSimGantt.AddAct("Act1");
+        SqlSimGantt.AddCraftCodeToAct(9, 1);
+    }
+
+    /// <summary>Closes the message boxes that a call shows, on whatever thread shows them, until done says so.</summary>
+    private static void CloseMessageBoxesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            Application.DoEvents();
+            CloseMessageBoxes();
+            Thread.Sleep(50);
+        }
+        Assert.True(done());
+    }
+
+    private static void CloseMessageBoxes()
+    {
+        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+            f.BeginInvoke(new Action(f.Close));
+    }
+
+    private static string CraftPlayData() => SqlCraft.SelectCraftTree().Rows[0]["CraftPlayData"].ToString();
+
+    [Fact]
+    public void PublishingWritesEachCraftsTrajectoryAndSaysSo()
+    {
+        Window.Load(null, CraftWithPoints);
+        var said = new List<string>();
+        ErrDef.iErrHandler.ErrInfoTransmit_Give(said.Add);
+        new ModelManagement().ReleaceResult();
+        Assert.StartsWith("//Robot trajectory fileP,T,0.05,N,1,O,0,0,0,0,0,0,FP,T,0.1,N,1,O,1,0,0,0,0,0,F", CraftPlayData());
+        Assert.Equal("模型发布成功！", said.Single());
+
+        SqlPlayData.UpdatePlayData(1, "");
+        var w = new ModelManagement();
+        w.OutputCraftDataF(1, 25);
+        CloseMessageBoxesUntil(() => CraftPlayData().Length > 0);
+        Assert.Equal(6, CraftPlayData().Split(new[] { "P,T," }, StringSplitOptions.None).Length);
+        bool shown = false;
+        w.OutputActDataFB(1, 25);
+        CloseMessageBoxesUntil(() => shown = shown || Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox")));
+    }
+
+    [Fact]
+    public void ExportWritesEveryTableOfTheProjectAndImportReadsItBack()
+    {
+        Window.Load(null, CraftWithPoints);
+        var said = new List<string>();
+        ErrDef.iErrHandler.ErrInfoTransmit_Give(said.Add);
+        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        var w = new ModelManagement();
+        foreach (string ext in new[] { "json", "xlsx", "xls" }) w.ExportProjectData_FixedTable(Path.Combine(dir, "p." + ext), ext);
+        Assert.Equal("数据导出：" + Path.Combine(dir, "p.xls"), said.Last());
+
+        var tables = JArray.Parse(File.ReadAllText(Path.Combine(dir, "p.json"))).Cast<JObject>().ToDictionary(t => t.Properties().First().Name, t => (JArray)t.Properties().First().Value);
+        Assert.Equal(2, tables["t_ModelTree"].Count);
+        Assert.Equal(15, tables["t_Program_Config"].Count);
+        Assert.DoesNotContain("t_WareHouse", tables.Keys);
+        using (var xlsx = new XSSFWorkbook(Path.Combine(dir, "p.xlsx")))
+            Assert.Equal("Robot01", xlsx.GetSheet("t_ModelTree").GetRow(2).GetCell(2).StringCellValue);
+        using (var stream = File.OpenRead(Path.Combine(dir, "p.xls")))
+            Assert.Equal(17, new HSSFWorkbook(stream).NumberOfSheets);
+
+        Db.New();
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (s, e) => CloseMessageBoxes();
+        timer.Start();
+        new ModelManagement().ImportProjectData_FixedTable(Path.Combine(dir, "p.json"));
+        timer.Stop();
+        Assert.Equal(new[] { "Robot1", "Robot01" }, SqlModel.SelectModelTree().Rows.Cast<DataRow>().Select(r => r["ModelName"].ToString()));
+        Assert.Equal(15, SqlSetParam.Select_Config_To_Program_Use().Count);
+        Assert.Equal(2, SqlCraft.ModelCraft_ModelProcess(1).Rows.Count);
+        Assert.Equal("Project1", SqlProject.SetCurrProject(projectCode).Rows[0]["ProjectName"]);
+    }
+
+    [Fact]
+    public void ImportQuotesAllButNumbers()
+    {
+        foreach (string number in new[] { "12", "-3", "0", "1.5", "-0.25" }) Assert.True(Judge.IsIntOrDouble(number), number);
+        foreach (string text in new[] { "Robot01", "1abc", "2026-12-13 10:00:00", "", "x1.5" }) Assert.False(Judge.IsIntOrDouble(text), text);
+    }
+
+    [Fact]
+    public void HistoryIsStoredWhenPlaybackIsOnAndPlayedBack()
+    {
+        using (var peer = new Peer())
+        {
+            Window w = Window.Load(peer, () =>
+            {
+                SqlModel.AddDataTo_ModelTree("null", "Robot1", 3);
+                SqlTag_Handler.AddTagID_Handler(ModelManagement.Type_TagIDHandler_ModelRotation, "100", "1", 1, "30");
+            });
+            w.Record_Tag("Op1", 100, "1");
+            w.Record_Position("1", "0|0|0");
+            ModelManagement.dc_Config["是否回放"] = "False";
+            w.Record_Tag("Op1", 101, "1");
+            ModelManagement.dc_Config["是否回放"] = "True";
+            DataTable tags = null;
+            for (int i = 0; i < 50 && (tags == null || tags.Rows.Count < 1); i++)
+            {
+                Thread.Sleep(100);
+                tags = TransferProject.Select_Table_Z_Save_Tag();
+            }
+            Thread.Sleep(200);
+            Assert.Equal(100L, TransferProject.Select_Table_Z_Save_Tag().Rows.Cast<DataRow>().Single()["TagID"]);
+            Assert.Equal("0|0|0", TransferProject.Select_Table_Z_Save_Position().Rows.Cast<DataRow>().Single()["PositionData"]);
+
+            var play = new Dictionary<long, List<ModelManagement.TagContent>>
+            {
+                [10] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("1", "1", ModelManagement.Cmd_ReceivePosition, "", 10, "//DalmeVexPosition1") },
+                [12] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("2", "Op1", "100", "1", 12, "") },
+            };
+            ModelManagement.isPlayBack = true;
+            w.PlayBack(play, 9, 12);
+            Assert.Equal("//DalmeVexPosition1", peer.Next());
+            Assert.Equal("//DalmeVexModelRotation1|30", peer.Next());
+            w.PlayBack(play, 12);
+            Assert.Equal("//DalmeVexModelRotation1|30", peer.Next());
+            ModelManagement.isPlayBack = false;
+            w.PlayBack(play, 9, 12);
+            Thread.Sleep(300);
+            Assert.Equal(0, peer.Received.Count);
+            ModelManagement.isPlayBack = true;
+        }
+    }
+
+    [Fact]
+    public void SeeVersionOpensBothVersionWindows()
+    {
+        new ModelManagement().SeeVersion();
+        Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+        Form info = open.Single(f => f is MesWork.PLC.VersionsInformation);
+        Form list = open.Single(f => f is VersionDescription);
+        Assert.Contains(info.Controls.Cast<Control>(), c => c.Text == WriteVersion.ProgramVersion);
+        Assert.Equal(WriteVersion.GetVersion(), list.Controls.OfType<ListBox>().Single().Items.Cast<string>());
+        info.Close();
+        list.Close();
+    }
+}
