@@ -203,7 +203,7 @@ public class ManagementTests
         names.Columns.Add("ID");
         names.Columns.Add("TagName");
         names.Columns.Add("LogicExpression");
-        names.Rows.Add("1", "Lamp", "(TagName.GetPlcValue(\"Start\") & !TagName.GetPlcValue(\"Stop\"))");
+        names.Rows.Add("1", "Lamp", "(TagName.GetPlcValue(\"Start\") && !TagName.GetPlcValue(\"Stop\"))");
         var plc = new DataTable();
         plc.Columns.Add("TagName");
         plc.Rows.Add("Start");

@@ -27,16 +27,19 @@ public class PublishTests
         SqlSimGantt.AddCraftCodeToAct(9, 1);
     }
 
-    /// <summary>Closes the message boxes that a call shows, on whatever thread shows them, until done says so.</summary>
-    private static void CloseMessageBoxesUntil(Func<bool> done)
+    private static bool MessageBoxOpen() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox"));
+
+    /// <summary>
+    /// Waits for the message box that a background call shows and closes it on its own thread,
+    /// drawing nothing here meanwhile (the drawing library takes one thread at a time).
+    /// </summary>
+    private static void CloseTheMessageBoxShownInTheBackground()
     {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            Application.DoEvents();
-            CloseMessageBoxes();
-            Thread.Sleep(50);
-        }
-        Assert.True(done());
+        for (int i = 0; i < 100 && !MessageBoxOpen(); i++) Thread.Sleep(50);
+        Assert.True(MessageBoxOpen());
+        CloseMessageBoxes();
+        for (int i = 0; i < 100 && MessageBoxOpen(); i++) Thread.Sleep(50);
+        Assert.False(MessageBoxOpen());
     }
 
     private static void CloseMessageBoxes()
@@ -60,11 +63,10 @@ public class PublishTests
         SqlPlayData.UpdatePlayData(1, "");
         var w = new ModelManagement();
         w.OutputCraftDataF(1, 25);
-        CloseMessageBoxesUntil(() => CraftPlayData().Length > 0);
+        CloseTheMessageBoxShownInTheBackground();
         Assert.Equal(6, CraftPlayData().Split(new[] { "P,T," }, StringSplitOptions.None).Length);
-        bool shown = false;
         w.OutputActDataFB(1, 25);
-        CloseMessageBoxesUntil(() => shown = shown || Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox")));
+        CloseTheMessageBoxShownInTheBackground();
     }
 
     [Fact]

@@ -96,7 +96,7 @@ namespace LogicComputer
 					searchIndex = startIndex + str.Length;
 				}
 			}
-			strExp = strExp.Replace("&&", " && ").Replace("||", " || ").Replace("!", " !").Replace("^", " ^ ").Replace("&", " & ").Replace("|", " | ");
+			strExp = strExp.Replace("&&", " && ").Replace("||", " || ").Replace("!", " !").Replace("^", " ^ ");
 			return strExp;
 		}
 
