@@ -126,8 +126,7 @@ namespace DataLinkMesWork
                 char c = sql[i];
                 if (c == '\'')
                 {
-                    i++;
-                    while (i < sql.Length && !(sql[i] == '\'' && (i + 1 >= sql.Length || sql[i + 1] != '\''))) i += sql[i] == '\'' ? 2 : 1;
+                    i = StringEnd(sql, i);
                     continue;
                 }
                 if (c == '(') { depth++; continue; }
@@ -171,13 +170,19 @@ namespace DataLinkMesWork
             text = Regex.Replace(text, @"\bsys\.tables\b", SysTables, RegexOptions.IgnoreCase);
             text = WrapValueSelects(text);
             text = Regex.Replace(text, @"\s+where\s+\w+\s*=\s*(?=[,)]|$)", " ", RegexOptions.IgnoreCase);
+            // A literal in the culture's DateTime.ToString() form ("G") becomes the stored form.
             return Regex.Replace(text, @"'((?:[^']|'')*)'", m =>
-            {
-                string pattern = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern;
-                return DateTime.TryParseExact(m.Groups[1].Value, pattern, CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime when)
+                DateTime.TryParseExact(m.Groups[1].Value, "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime when)
                     ? "'" + when.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'"
-                    : m.Value;
-            });
+                    : m.Value);
+        }
+
+        /// <summary>The index of the quote that closes the string literal opened at open ('' stays inside).</summary>
+        private static int StringEnd(string text, int open)
+        {
+            int k = open + 1;
+            while (k < text.Length && !(text[k] == '\'' && (k + 1 >= text.Length || text[k + 1] != '\''))) k += text[k] == '\'' ? 2 : 1;
+            return k;
         }
 
         /// <summary>Puts brackets round a SELECT that stands bare after a comma inside brackets.</summary>
@@ -191,8 +196,7 @@ namespace DataLinkMesWork
                 char c = text[i];
                 if (c == '\'')
                 {
-                    int k = i + 1;
-                    while (k < text.Length && !(text[k] == '\'' && (k + 1 >= text.Length || text[k + 1] != '\''))) k += text[k] == '\'' ? 2 : 1;
+                    int k = StringEnd(text, i);
                     sb.Append(text, i, Math.Min(k + 1, text.Length) - i);
                     i = k;
                     continue;

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using ConLink.Enthernet;
+using Xunit;
 
 /// <summary>Plays the 3D view's part: a TCP peer on 127.0.0.1 speaking the ConLink stand-in's framing.</summary>
 public sealed class Peer : IDisposable
@@ -79,11 +80,5 @@ public sealed class Peer : IDisposable
     {
         client?.Close();
         listener.Stop();
-    }
-
-    private static class Assert
-    {
-        public static void Equal(string a, string b) => Xunit.Assert.Equal(a, b);
-        public static void True(bool c, string m) => Xunit.Assert.True(c, m);
     }
 }
