@@ -185,6 +185,8 @@ public class ManagementTests
             w.TagIDTrigger("100", "0");
             w.TriggerAct(5);
             Assert.Equal("//DalmeVexPlayAct5|0", peer.Next());
+            // The handler stores the visibility after it has sent the command.
+            for (int i = 0; i < 50 && (long)SqlModel.SelectModelTree().Rows[0]["Visible"] != 1; i++) Thread.Sleep(100);
             Assert.Equal(1L, SqlModel.SelectModelTree().Rows[0]["Visible"]);
             w.Init_RunTimeLoaded();
             Assert.Equal(new[] { "//DalmeVexModelRotation2|45", "//DalmeVexPlayAct3|7" }, new[] { peer.Next(), peer.Next() }.OrderBy(s => s));
