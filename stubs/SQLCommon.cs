@@ -3,13 +3,16 @@
 // through Mono.Data.Sqlite. It takes the T-SQL the program sends as SQL Server would: several
 // statements in one text with no separator (one table of the DataSet for each result set, in
 // order), IsNull, IF @@ROWCOUNT=0, declare @Name int=value, sys.tables, and datetime literals in
-// the machine culture's form (stored as yyyy-MM-dd HH:mm:ss.fff). It also accepts two forms of the
+// the machine culture's form (stored as yyyy-MM-dd HH:mm:ss.fff). It also accepts these forms of the
 // given SQL that SQL Server itself refuses: a bare SELECT as a value inside VALUES(...), which it
-// reads as a subquery, and a comparison left with nothing on its right ("where ProjectCode= "),
-// which it drops.
+// reads as a subquery; a comparison left with nothing on its right ("where ProjectCode= "), which
+// it drops; a bare True or False, from a bool joined into the text, which SQLite reads as 1 or 0;
+// and a column set twice in one UPDATE, where SQLite keeps the last value. Parameters are bound by
+// name, a DateTime in the stored form.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -25,6 +28,11 @@ namespace DataLinkMesWork
 
         public static bool ExecuteDataset(string sql, string connectionString, out DataSet dataSet, out string err)
         {
+            return ExecuteDataset(sql, connectionString, new SqlParameter[0], out dataSet, out err);
+        }
+
+        public static bool ExecuteDataset(string sql, string connectionString, SqlParameter[] parameters, out DataSet dataSet, out string err)
+        {
             dataSet = new DataSet();
             err = "";
             try
@@ -35,7 +43,7 @@ namespace DataLinkMesWork
                 using (var conn = new SqliteConnection("Data Source=" + file + ";Version=3"))
                 {
                     conn.Open();
-                    Run(conn, "PRAGMA busy_timeout=10000", null);
+                    Run(conn, "PRAGMA busy_timeout=10000", null, parameters);
                     var variables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                     int lastChanges = 0;
                     foreach (var statement in Split(sql))
@@ -48,7 +56,7 @@ namespace DataLinkMesWork
                             continue;
                         }
                         if (statement.OnlyIfNoRowChanged && lastChanges != 0) continue;
-                        lastChanges = Run(conn, Translate(text, variables), dataSet);
+                        lastChanges = Run(conn, Translate(text, variables), dataSet, parameters);
                     }
                 }
                 return true;
@@ -76,10 +84,13 @@ namespace DataLinkMesWork
             return null;
         }
 
-        private static int Run(SqliteConnection conn, string text, DataSet dataSet)
+        private static int Run(SqliteConnection conn, string text, DataSet dataSet, SqlParameter[] parameters)
         {
             using (var cmd = new SqliteCommand(text, conn))
             {
+                foreach (SqlParameter p in parameters)
+                    if (Regex.IsMatch(text, p.ParameterName + @"\b", RegexOptions.IgnoreCase))
+                        cmd.Parameters.Add(new SqliteParameter(p.ParameterName, p.Value is DateTime d ? d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) : p.Value));
                 if (dataSet != null && Regex.IsMatch(text, @"^\s*select\b", RegexOptions.IgnoreCase))
                 {
                     var table = new DataTable();

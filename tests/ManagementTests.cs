@@ -142,17 +142,18 @@ public class ManagementTests
             {
                 TwoModels();
                 SqlCraft.AddCraft(0, "Weld", 2, 1, 0, 0, 0, 0, 0, 0);
-                TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode,ModelName", "1,1,0,0,1,'Robot1'");
-                TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode,ModelName", "1,2,100,2000,1,'Robot1'");
+                for (int i = 0; i < 3; i++) SqlProcess.AddModelProcess_AtBack(1, i + 1, i == 0 ? 0 : 100, new double[] { 2000 * i, 0, 0, 0, 0, 0 }, new double[6]);
             });
             w.DrawCraftPath(1, true);
-            Assert.Equal("//DalmeVexDrawPathSelect|1|1|0,0,0,2,0,0", peer.Next());
+            Assert.Equal("//DalmeVexDrawPathSelect|1|1|0,0,0,2,0,0,4,0,0", peer.Next());
             w.PlayCurrCraft(SqlCraft.ModelCraft_ModelProcess(1));
             Assert.Equal("//DalmeVexVisible1|1", peer.Next());
-            Assert.Equal("//DalmeVex|0|0|1|0|0|0|0|0|0|", peer.Next());
-            Assert.Equal("//DalmeVex|100|0|1|1|0|0|0|0|0|", peer.Next());
-            Assert.Equal("//DalmeVex|100|0|1|2|0|0|0|0|0|", peer.Next());
+            foreach (string frame in new[] { "0|0|1|0", "100|0|1|1", "100|0|1|2", "0|0|1|2", "100|0|1|3", "100|0|1|4" })
+                Assert.Equal("//DalmeVex|" + frame + "|0|0|0|0|0|", peer.Next());
             Assert.Equal("end Robot1", w.Next());
+            w.OutputCraftData(1, 50);
+            Assert.Equal("//Robot trajectory fileP,T,0.05,N,1,O,0,0,0,0,0,0,FP,T,0.1,N,1,O,1,0,0,0,0,0,FP,T,0.15,N,1,O,2,0,0,0,0,0,F"
+                + "P,T,0.2,N,1,O,2,0,0,0,0,0,FP,T,0.25,N,1,O,3,0,0,0,0,0,FP,T,0.3,N,1,O,4,0,0,0,0,0,F\r\n", SqlCraft.SelectCraftTree().Rows[0]["CraftPlayData"]);
             w.PlayRobotJointDataTask(2, "[{\"J1\":1,\"J2\":2,\"J3\":3,\"J4\":4,\"J5\":5,\"J6\":6}]");
             Assert.Equal("//DalmeVex||0|2|1|2|3|4|5|6|1|", peer.Next());
             SqlPlayData.UpdatePlayData_Ready(1, "[{\"J1\":1,\"J2\":2,\"J3\":3,\"J4\":4,\"J5\":5,\"J6\":6},{\"J1\":0,\"J2\":0,\"J3\":0,\"J4\":0,\"J5\":0,\"J6\":0}]", "");

@@ -21,8 +21,8 @@ public class PublishTests
         SqlModel.AddDataTo_ModelTree("null", "Robot1", 3);
         SqlModel.AddDataTo_ModelTree("null", "Robot01", 3);
         SqlCraft.AddCraft(0, "Weld", 2, 1, 0, 0, 0, 0, 0, 0);
-        TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode", "1,1,0,0,1");
-        TransferProject.Insert_Table("t_ModelProcess", "CraftCode,SequenceNo,UseTime,X,ModelCode", "1,2,100,2000,1");
+        SqlProcess.AddModelProcess_AtBack(1, 1, 0, new double[6], new double[6]);
+        SqlProcess.AddModelProcess_AtBack(1, 2, 100, new double[] { 2000, 0, 0, 0, 0, 0 }, new double[6]);
         SqlSimGantt.AddAct("Act1");
         SqlSimGantt.AddCraftCodeToAct(9, 1);
     }
@@ -118,35 +118,39 @@ public class PublishTests
             {
                 SqlModel.AddDataTo_ModelTree("null", "Robot1", 3);
                 SqlTag_Handler.AddTagID_Handler(ModelManagement.Type_TagIDHandler_ModelRotation, "100", "1", 1, "30");
+                SqlTag_Handler.AddTagID_Handler(ModelManagement.Type_TagIDHandler_ModelVisible, "101", "1", 1, "1");
             });
+            DateTime start = DateTime.Now.AddSeconds(-1);
             w.Record_Tag("Op1", 100, "1");
+            Thread.Sleep(150);
             w.Record_Position("1", "0|0|0");
             ModelManagement.dc_Config["是否回放"] = "False";
-            w.Record_Tag("Op1", 101, "1");
+            w.Record_Tag("Op1", 102, "1");
             ModelManagement.dc_Config["是否回放"] = "True";
-            DataTable tags = null;
-            for (int i = 0; i < 50 && (tags == null || tags.Rows.Count < 1); i++)
-            {
+            Thread.Sleep(150);
+            w.Record_Tag("Op1", 101, "1");
+            Thread.Sleep(150);
+            w.Record_Position("1", "1|1|1");
+            for (int i = 0; i < 50 && TransferProject.Select_Table_Z_Save_Tag().Rows.Count + TransferProject.Select_Table_Z_Save_Position().Rows.Count < 4; i++)
                 Thread.Sleep(100);
-                tags = TransferProject.Select_Table_Z_Save_Tag();
-            }
             Thread.Sleep(200);
-            Assert.Equal(100L, TransferProject.Select_Table_Z_Save_Tag().Rows.Cast<DataRow>().Single()["TagID"]);
-            Assert.Equal("0|0|0", TransferProject.Select_Table_Z_Save_Position().Rows.Cast<DataRow>().Single()["PositionData"]);
 
-            var play = new Dictionary<long, List<ModelManagement.TagContent>>
-            {
-                [10] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("1", "1", ModelManagement.Cmd_ReceivePosition, "", 10, "//DalmeVexPosition1") },
-                [12] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("2", "Op1", "100", "1", 12, "") },
-            };
+            w.GetPlay(start, DateTime.Now.AddSeconds(1), out IDictionary<long, List<ModelManagement.TagContent>> play, out long first, out long last);
+            ModelManagement.TagContent[] contents = play.OrderBy(p => p.Key).SelectMany(p => p.Value).ToArray();
+            Assert.Equal(new[] { "100 1", "Position 0|0|0", "101 1", "Position 1|1|1" }, contents.Select(c => c.TagID + " " + c.TagValue));
+            Assert.Equal((play.Keys.Min(), play.Keys.Max()), (first, last));
+            Assert.True(last - first >= 3 && last - first < 20);
+
             ModelManagement.isPlayBack = true;
-            w.PlayBack(play, 9, 12);
-            Assert.Equal("//DalmeVexPosition1", peer.Next());
+            w.PlayBack(play, first, last);
             Assert.Equal("//DalmeVexModelRotation1|30", peer.Next());
-            w.PlayBack(play, 12);
+            Assert.Equal("//DalmeVex||1|0|0|0", peer.Next());
+            Assert.Equal("//DalmeVexVisible1|1", peer.Next());
+            Assert.Equal("//DalmeVex||1|1|1|1", peer.Next());
+            w.PlayBack(play, first);
             Assert.Equal("//DalmeVexModelRotation1|30", peer.Next());
             ModelManagement.isPlayBack = false;
-            w.PlayBack(play, 9, 12);
+            w.PlayBack(play, first, last);
             Thread.Sleep(300);
             Assert.Equal(0, peer.Received.Count);
             ModelManagement.isPlayBack = true;

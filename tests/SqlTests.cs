@@ -74,6 +74,10 @@ public class SqlTests
         Assert.Equal(new[] { 500L, 700L }, points.Rows.Cast<DataRow>().Select(r => (long)r["UseTime"]));
         Assert.Equal(2, SqlCraft.ModelCraft_ModelProcess(3).Rows.Count);
         Assert.Equal(new[] { 2L, 4L }, points.Rows.Cast<DataRow>().Select(r => (long)r["SequenceNo"]));
+        SqlPlayData.UpdateRobot_CraftPlayDataFinish_State(2, true);
+        Assert.True(SqlPlayData.SelectRobot_IsCraftPlayDataFinish(2));
+        SqlPlayData.UpdateRobot_CraftPlayDataFinish_State(2, false);
+        Assert.False(SqlPlayData.SelectRobot_IsCraftPlayDataFinish(2));
         SqlProcess.DeleteModelProcess(2, 2);
         Assert.Equal(700L, SqlCraft.ModelCraft_ModelProcess(2).Rows.Cast<DataRow>().Single()["UseTime"]);
     }

@@ -16,7 +16,7 @@ CREATE TABLE t_ModelRobotRelation (ModelCode INTEGER, RobotModel TEXT, ProjectCo
 CREATE TABLE Robot_BrandList (RobotBrand TEXT);
 CREATE TABLE Robot_ModelList (RobotModel TEXT);
 CREATE TABLE t_ModelProcess (ProcessCode INTEGER, CraftCode INTEGER, ProcessName TEXT DEFAULT '', SequenceNo INTEGER DEFAULT 0,
-  UseTime INTEGER DEFAULT 0, ModelCode INTEGER DEFAULT 0, ModelName TEXT DEFAULT '',
+  UseTime INTEGER DEFAULT 0, ModelCode INTEGER, ModelName TEXT DEFAULT '',
   X REAL DEFAULT 0, Y REAL DEFAULT 0, Z REAL DEFAULT 0, RX REAL DEFAULT 0, RY REAL DEFAULT 0, RZ REAL DEFAULT 0,
   BaseX REAL DEFAULT 0, BaseY REAL DEFAULT 0, BaseZ REAL DEFAULT 0, BaseRX REAL DEFAULT 0, BaseRY REAL DEFAULT 0, BaseRZ REAL DEFAULT 0,
   TimeX REAL DEFAULT 0, TimeY REAL DEFAULT 0, TimeZ REAL DEFAULT 0, TimeRX REAL DEFAULT 0, TimeRY REAL DEFAULT 0, TimeRZ REAL DEFAULT 0,
@@ -46,7 +46,7 @@ CREATE TABLE t_Tag_Trigger_Handler (ID INTEGER, Type INTEGER, TagID TEXT, TagVal
   ProjectCode INTEGER);
 CREATE TABLE t_WareHouse (ProjectCode INTEGER);
 CREATE TABLE Z_Save_Tag (ID INTEGER, OpName TEXT, TagID INTEGER, TagValue TEXT, Elapse INTEGER, SaveTime TEXT,
-  OperationTime TEXT, ProjectCode INTEGER);
+  ProjectCode INTEGER);
 CREATE TABLE Z_Save_Position (ID INTEGER, OpName TEXT, PositionData TEXT, SaveTime TEXT, ProjectCode INTEGER);
 
 -- Rows written without an ID get the next one.
@@ -58,6 +58,15 @@ CREATE TRIGGER Z_Save_Tag_ID AFTER INSERT ON Z_Save_Tag WHEN NEW.ID IS NULL
 BEGIN UPDATE Z_Save_Tag SET ID=(SELECT ifnull(max(ID),0)+1 FROM Z_Save_Tag) WHERE rowid=NEW.rowid; END;
 CREATE TRIGGER Z_Save_Position_ID AFTER INSERT ON Z_Save_Position WHEN NEW.ID IS NULL
 BEGIN UPDATE Z_Save_Position SET ID=(SELECT ifnull(max(ID),0)+1 FROM Z_Save_Position) WHERE rowid=NEW.rowid; END;
+-- A point written without its model gets the model that its craft names.
+CREATE TRIGGER t_ModelProcess_Model AFTER INSERT ON t_ModelProcess WHEN NEW.ModelCode IS NULL
+BEGIN UPDATE t_ModelProcess SET (ModelCode, ModelName)=(SELECT c.ModelCode, m.ModelName FROM t_SimGantt_CraftTree c
+  LEFT JOIN t_ModelTree m ON m.ModelCode=c.ModelCode AND m.ProjectCode=c.ProjectCode
+  WHERE c.CraftCode=NEW.CraftCode AND c.ProjectCode=NEW.ProjectCode) WHERE rowid=NEW.rowid; END;
+-- 'True' and 'False' in a bit column are stored as 1 and 0, as SQL Server stores them.
+CREATE TRIGGER t_SimGantt_CraftTree_Finish AFTER UPDATE OF CraftPlayDataFinish ON t_SimGantt_CraftTree
+  WHEN NEW.CraftPlayDataFinish IN ('True', 'False')
+BEGIN UPDATE t_SimGantt_CraftTree SET CraftPlayDataFinish=(NEW.CraftPlayDataFinish='True') WHERE rowid=NEW.rowid; END;
 
 INSERT INTO t_Project (ProjectCode, ProjectName, IsActivity) VALUES (1, 'Project1', 1);
 INSERT INTO t_Program_Config (ProjectCode, ConfigKey, ConfigValue) VALUES

@@ -498,6 +498,7 @@ namespace DalmeVex
 
                 DataTable dt_0 = JsonHelper.JsonToDataTable(json_ChildTable);     //然后转成datatable 
                 string[] columnsNames = GetColumnsByDataTable(dt_0);
+                columnsNames = columnsNames.Where(name => name != "ProjectCode").ToArray();  // Insert_Table gives each row the current project's code
                 string strName = String.Join(",", columnsNames.ToList().ToArray());//Command的列名语句
                 if (tableName == "t_Program_Config") SqlOperation.TransferProject.Delete_Curr_Program_Config();
                 T_ProgressBar_2.ShowProgressSet(dt_0.Rows.Count);
@@ -566,7 +567,7 @@ namespace DalmeVex
                 string opName = dataTable_Tag.Rows[i]["OpName"].ToString();
                 string tagID = dataTable_Tag.Rows[i]["TagID"].ToString();
                 string tagValue = dataTable_Tag.Rows[i]["TagValue"].ToString();
-                string opTime = dataTable_Tag.Rows[i]["OperationTime"].ToString();
+                string opTime = dataTable_Tag.Rows[i]["SaveTime"].ToString();
                 long usageTime1 = DateTime.Parse(opTime).ToFileTimeUtc();
                 long usageTime2 = usageTime1 / 10000;
                 long usageTime = usageTime2 / 100;
@@ -579,8 +580,8 @@ namespace DalmeVex
             {
                 string id = dataTable_Position.Rows[i]["ID"].ToString();
                 string modelCode = dataTable_Position.Rows[i]["OpName"].ToString();
-                string tagValue = dataTable_Position.Rows[i]["TagValue"].ToString();
-                string opTime = dataTable_Position.Rows[i]["OperationTime"].ToString();
+                string tagValue = dataTable_Position.Rows[i]["PositionData"].ToString();
+                string opTime = dataTable_Position.Rows[i]["SaveTime"].ToString();
                 long usageTime1 = DateTime.Parse(opTime).ToFileTimeUtc();
                 long usageTime2 = usageTime1 / 10000;
                 long usageTime = usageTime2 / 100;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Threading.Tasks;
 using ModelBasic;
 
@@ -69,9 +70,11 @@ namespace DalmeVex
                 string sql_Str = "select * from Z_Save_Tag where SaveTime>='" + startTime.ToString() + "' "
                                 + " and SaveTime<='" + endTime.ToString() + "'"
                                 + " and ProjectCode=" + SqlOperation.projectCode + "";
+                string sql_Position = " select * from Z_Save_Position where SaveTime>=@StartTime and SaveTime<=@EndTime and ProjectCode=@ProjectCode";
+                SqlParameter[] parameters = { new SqlParameter("@StartTime", startTime), new SqlParameter("@EndTime", endTime), new SqlParameter("@ProjectCode", SqlOperation.projectCode) };
                 DataSet dataSet;
                 string err1;
-                DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
+                DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str + sql_Position, connectionString, parameters, out dataSet, out err1);
                 return dataSet;
             }
 
