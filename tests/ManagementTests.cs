@@ -115,6 +115,11 @@ public class ManagementTests
             Assert.Equal("//DalmeVex||0|1|1.5708|0|0|0|0|0|1|", peer.Next());
             w.Actual_Lazy(1, "free");
             Assert.Equal("//DalmeVex||0|1|free", peer.Next());
+            // A model that has never played plays the frames and returns.
+            Assert.True(System.Threading.Tasks.Task.Run(() => w.DirectPlay_X(1, 1000, 100)).Wait(5000));
+            Assert.Equal("//DalmeVex|0|0|1|0|0|0|0|0|0|", peer.Next());
+            Assert.Equal("//DalmeVex|100|0|1|0.5|0|0|0|0|0|", peer.Next());
+            Assert.Equal("//DalmeVex|100|0|1|1|0|0|0|0|0|", peer.Next());
             w.DirectPlay(1, 0, 0, 0, 0, 0, 0, 2000, 0, 0, 0, 0, 0, 100);
             Assert.Equal("//DalmeVex|0|0|1|0|0|0|0|0|0|", peer.Next());
             Assert.Equal("//DalmeVex|100|0|1|1|0|0|0|0|0|", peer.Next());
@@ -123,6 +128,12 @@ public class ManagementTests
             Assert.Equal("//DalmeVex||0|2|0|0|0|0|0|0|", peer.Next());
             Assert.Equal("//DalmeVex||0|2|0.5|0|0|0|0|0|", peer.Next());
             Assert.Equal("//DalmeVex||0|2|1|0|0|0|0|0|", peer.Next());
+            // Each Move_* moves its own axes by the amount given; rotations step evenly in degrees.
+            Thread.Sleep(200);
+            w.Move_Y(2, 1000, 100);
+            foreach (string y in new[] { "0", "0.5", "1" }) Assert.Equal("//DalmeVex||0|2|0.5|" + y + "|0|0|0|0|", peer.Next());
+            w.Move_RZ(1, 90, 200);
+            foreach (string rz in new[] { "0", "0.3927", "0.7854", "1.1781", "1.5708" }) Assert.Equal("//DalmeVex|100|0|1|0|0|0|0|0|" + rz + "|", peer.Next());
             w.Suspend(2);
             w.Play(2);
             w.End(2);
@@ -234,8 +245,8 @@ public class ManagementTests
             File.WriteAllLines(pdps, new[] { "J1,90\tJ1,0", "J2,0\tJ2,0", "J3,0\tJ3,0", "J4,0\tJ4,0", "J5,0\tJ5,0", "J6,0\tJ6,0" });
             Assert.Equal("[A,R,1.5708,0,0,0,0,0,FA,R,0,0,0,0,0,0,F]", w.ConvertingFileFormats(1, pdps, "PDPS", out string raw));
             Assert.StartsWith("J1,90", raw);
-            File.WriteAllLines(pdps, new[] { "a|b|c|1&2&3&4&5&6" });
-            Assert.Equal("[A,R,0.01745,0.03491,0.05236,0.06981,0.08727,0.10472,F]", w.ConvertingFileFormats(1, pdps, "txt", out raw));
+            File.WriteAllLines(pdps, new[] { "a|b|c|10&-20&30&0&0&0", "a|b|c|1&2&3&4&5&6" });
+            Assert.Equal("[A,R,0.17453,-0.34907,0.5236,0,0,0,FA,R,0.01745,0.03491,0.05236,0.06981,0.08727,0.10472,F]", w.ConvertingFileFormats(1, pdps, "txt", out raw));
 
             var models = new DataTable();
             models.Columns.Add("Subjection");

@@ -36,7 +36,7 @@ public class ModelControlTests
         Assert.Throws<IndexOutOfRangeException>(() => m.GeneratePdpsPlayData(new[] { "X 1000" }));
 
         Assert.Equal(new[] { "A,R,0.01745,0.03491,0.05236,0.06981,0.08727,0.10472,F", "A,R,0,0,0,0,0,0,F" },
-            m.GenerateConnServerPlayData_NoHead(new[] { "a|b|c|1&2&3&4&5&6", "a|b|c|10&20&30&40&50&60" }));
+            m.GenerateConnServerPlayData_NoHead(new[] { "a|b|c|1&2&3&4&5&6&", "a|b|c|1&2&3" }));
     }
 
     [Fact]

@@ -195,9 +195,9 @@ namespace DalmeVex
                 // The payload is the fourth '|' field, and it holds '&'-separated joint values.
                 string cacheStr = item.Split('|')[3];
 
-                // This counts numeric characters anywhere in the field, not values. Only a count
-                // of 5 or 6 gets parsed; otherwise the frame is sent as all zeros.
-                int sIndex = cacheStr.Count(p => "-0123456789.".Contains(p));
+                // This counts the '&' separators. Only 5 or 6 (six values, with or without a
+                // trailing '&') gets parsed; otherwise the frame is sent as all zeros.
+                int sIndex = cacheStr.Count(p => p == '&');
 
                 if (sIndex == 5 || sIndex == 6)
                 {
@@ -206,8 +206,7 @@ namespace DalmeVex
                     for (int i = 0; i < 6; i++)
                     {
                         string arrayItem = itemArray[i].Trim();
-                        // Empty joint slots stay at 0. Fewer than six '&' parts makes the index
-                        // throw.
+                        // Empty joint slots stay at 0.
                         if (arrayItem.Length > 0)
                         {
                             cacheD[i] = Convert.ToDouble(itemArray[i].Trim());
@@ -677,10 +676,9 @@ namespace DalmeVex
             double deltay = (endY - startY) / usageTime;
             double deltaz = (endZ - startZ) / usageTime;
 
-            // The rotation deltas are converted from degrees to radians.
-            double deltarx = (endRX - startRX) * Math.PI / 180 / usageTime;
-            double deltary = (endRY - startRY) * Math.PI / 180 / usageTime;
-            double deltarz = (endRZ - startRZ) * Math.PI / 180 / usageTime;
+            double deltarx = (endRX - startRX) / usageTime;
+            double deltary = (endRY - startRY) / usageTime;
+            double deltarz = (endRZ - startRZ) / usageTime;
 
             while (playIndex <= period - 1)
             {
@@ -735,11 +733,9 @@ namespace DalmeVex
                 double deltay = (endY - startY)/usageTime;
                 double deltaz = (endZ - startZ)/usageTime;
 
-                // The rotation steps are converted from degrees to radians before being added to
-                // Curr_R*.
-                double deltarx = (endRX - startRX)*Math.PI/180/usageTime;
-                double deltary = (endRY - startRY)*Math.PI/180/usageTime;
-                double deltarz = (endRZ - startRZ)*Math.PI/180/usageTime;
+                double deltarx = (endRX - startRX)/usageTime;
+                double deltary = (endRY - startRY)/usageTime;
+                double deltarz = (endRZ - startRZ)/usageTime;
 
                 IList<string> tmp = new List<string>();
                 for (int i = 0; i < period; i++)

@@ -1860,16 +1860,16 @@ namespace DalmeVex
         public void DirectPlay(int modelCode, double x, double y, double z, double rx, double ry, double rz, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(x, y, z, rx, ry, rz, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(x, y, z, rx, ry, rz, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_X(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(changeValue, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(changeValue, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_X(int modelCode, double changeValue, int usageTime, int isPlay)
@@ -1896,79 +1896,79 @@ namespace DalmeVex
         public void DirectPlay_Y(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, changeValue, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, changeValue, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_Z(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, changeValue, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, changeValue, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_RX(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, changeValue, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, changeValue, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_RY(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, changeValue, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, changeValue, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_RZ(int modelCode, double changeValue, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, changeValue, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, changeValue, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_XY(int modelCode, double x, double y, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(x, y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(x, y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_XZ(int modelCode, double x, double z, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(x, modelControl.Curr_Y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(x, modelControl.Curr_Y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_YZ(int modelCode, double y, double z, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(modelControl.Curr_X, y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(modelControl.Curr_X, y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DirectPlay_XYZ(int modelCode, double x, double y, double z, int usageTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            modelControl.DirectPlay(x, y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
             modelControl.Play();
+            modelControl.DirectPlay(x, y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, usageTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move_X(int modelCode, double distance, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(distance, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(distance, 0, 0, 0, 0, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -1977,7 +1977,7 @@ namespace DalmeVex
         public void Move_Y(int modelCode, double distance, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, distance, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, distance, 0, 0, 0, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -1986,7 +1986,7 @@ namespace DalmeVex
         public void Move_Z(int modelCode, double distance, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, modelControl.Curr_Y, distance, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, 0, distance, 0, 0, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -1995,7 +1995,7 @@ namespace DalmeVex
         public void Move_RX(int modelCode, double angular, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, angular, modelControl.Curr_RY, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, 0, 0, angular, 0, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -2004,7 +2004,7 @@ namespace DalmeVex
         public void Move_RY(int modelCode, double angular, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, angular, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, 0, 0, 0, angular, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -2013,7 +2013,7 @@ namespace DalmeVex
         public void Move_RZ(int modelCode, double angular, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, modelControl.Curr_RX, modelControl.Curr_RY, angular, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, 0, 0, 0, 0, angular, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -2022,7 +2022,7 @@ namespace DalmeVex
         public void Move_XYZ(int modelCode, double x, double y, double z, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(x, y, z, modelControl.Curr_RX, modelControl.Curr_RY, modelControl.Curr_RZ, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(x, y, z, 0, 0, 0, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
@@ -2031,7 +2031,7 @@ namespace DalmeVex
         public void Move_RxRyRz(int modelCode, double rx, double ry, double rz, int useTime)
         {
             ModelControl modelControl = ModelObjectExist(modelCode);
-            IList<string> playDataList = modelControl.GeneratePlayData(modelControl.Curr_X, modelControl.Curr_Y, modelControl.Curr_Z, rx, ry, rz, useTime);
+            IList<string> playDataList = modelControl.GeneratePlayData(0, 0, 0, rx, ry, rz, useTime);
             modelControl.PlayData(playDataList);
             modelControl.Play();
         }
