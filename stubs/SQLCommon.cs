@@ -3,19 +3,15 @@
 // through Mono.Data.Sqlite. It takes the T-SQL the program sends as SQL Server would: several
 // statements in one text with no separator (one table of the DataSet for each result set, in
 // order), IsNull, IF @@ROWCOUNT=0, declare @Name int=value, sys.tables, and datetime literals in
-// the machine culture's form (stored as yyyy-MM-dd HH:mm:ss.fff). It also accepts these forms of the
-// given SQL that SQL Server itself refuses: a bare SELECT as a value inside VALUES(...), which it
-// reads as a subquery; a comparison left with nothing on its right ("where ProjectCode= "), which
-// it drops; a bare True or False, from a bool joined into the text, which SQLite reads as 1 or 0;
-// and a column set twice in one UPDATE, where SQLite keeps the last value. Parameters are bound by
-// name, a DateTime in the stored form.
+// the machine culture's form (stored as yyyy-MM-dd HH:mm:ss.fff). Like SQL Server, it refuses a bare
+// True or False (which SQLite would read as 1 or 0) and a column set twice in one UPDATE (where
+// SQLite would keep the last value). Parameters are bound by name, a DateTime in the stored form.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -64,6 +60,7 @@ namespace DataLinkMesWork
             catch (Exception ex)
             {
                 err = ex.Message;
+                System.IO.File.AppendAllText("/tmp/sqlerr.log", ex.Message + "\n  SQL: " + sql + "\n");
                 return false;
             }
             finally
@@ -175,12 +172,18 @@ namespace DataLinkMesWork
 
         private static string Translate(string text, IDictionary<string, string> variables)
         {
+            string outsideStrings = Regex.Replace(text, @"'(?:[^']|'')*'", "''");
+            if (Regex.IsMatch(outsideStrings, @"\b(true|false)\b", RegexOptions.IgnoreCase))
+                throw new ArgumentException("Invalid column name True or False: " + text);
+            Match set = Regex.Match(outsideStrings, @"^update\s.*?\bset\b(.*?)(\bwhere\b|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            var columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (Match column in Regex.Matches(set.Groups[1].Value, @"(?:^|,)\s*(\w+)\s*="))
+                if (!columns.Add(column.Groups[1].Value))
+                    throw new ArgumentException("The column name '" + column.Groups[1].Value + "' is specified more than once: " + text);
             foreach (var v in variables)
                 text = Regex.Replace(text, @"(?<!@)@" + v.Key + @"\b", v.Value, RegexOptions.IgnoreCase);
             text = Regex.Replace(text, @"\bIsNull\s*\(", "ifnull(", RegexOptions.IgnoreCase);
             text = Regex.Replace(text, @"\bsys\.tables\b", SysTables, RegexOptions.IgnoreCase);
-            text = WrapValueSelects(text);
-            text = Regex.Replace(text, @"\s+where\s+\w+\s*=\s*(?=[,)]|$)", " ", RegexOptions.IgnoreCase);
             // A literal in the culture's DateTime.ToString() form ("G") becomes the stored form.
             return Regex.Replace(text, @"'((?:[^']|'')*)'", m =>
                 DateTime.TryParseExact(m.Groups[1].Value, "G", CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime when)
@@ -194,41 +197,6 @@ namespace DataLinkMesWork
             int k = open + 1;
             while (k < text.Length && !(text[k] == '\'' && (k + 1 >= text.Length || text[k + 1] != '\''))) k += text[k] == '\'' ? 2 : 1;
             return k;
-        }
-
-        /// <summary>Puts brackets round a SELECT that stands bare after a comma inside brackets.</summary>
-        private static string WrapValueSelects(string text)
-        {
-            var sb = new StringBuilder();
-            var open = new Stack<int>();
-            int depth = 0;
-            for (int i = 0; i < text.Length; i++)
-            {
-                char c = text[i];
-                if (c == '\'')
-                {
-                    int k = StringEnd(text, i);
-                    sb.Append(text, i, Math.Min(k + 1, text.Length) - i);
-                    i = k;
-                    continue;
-                }
-                if (c == '(') depth++;
-                if ((c == ')' || c == ',') && open.Count > 0 && open.Peek() == depth)
-                {
-                    sb.Append(')');
-                    open.Pop();
-                }
-                if (c == ')') depth--;
-                if (depth > 0 && (c == 's' || c == 'S') && string.Compare(text, i, "select", 0, 6, true) == 0
-                    && (i + 6 >= text.Length || !char.IsLetterOrDigit(text[i + 6]))
-                    && sb.ToString().TrimEnd().EndsWith(","))
-                {
-                    sb.Append('(');
-                    open.Push(depth);
-                }
-                sb.Append(c);
-            }
-            return sb.ToString();
         }
     }
 }

@@ -100,6 +100,7 @@ public class PublishTests
         Assert.Equal(15, SqlSetParam.Select_Config_To_Program_Use().Count);
         Assert.Equal(2, SqlCraft.ModelCraft_ModelProcess(1).Rows.Count);
         Assert.Equal("Project1", SqlProject.SetCurrProject(projectCode).Rows[0]["ProjectName"]);
+        Assert.Equal(new[] { "Project1", "Project1" }, SqlProject.SelectProjectAll().Rows.Cast<DataRow>().Select(r => r["ProjectName"]));
     }
 
     [Fact]
@@ -149,6 +150,20 @@ public class PublishTests
             Assert.Equal("//DalmeVex||1|1|1|1", peer.Next());
             w.PlayBack(play, first);
             Assert.Equal("//DalmeVexModelRotation1|30", peer.Next());
+
+            // A time slot whose sending fails is passed over, and the next one plays.
+            string page = null;
+            ModelManagement.dc_Config["WebView"] = "True";
+            ModelManagement.dc_Config["是否回放"] = "False";
+            Global.GlobalVar.CefSend_Give(s => page = s);
+            var slots = new Dictionary<long, List<ModelManagement.TagContent>>
+            {
+                [0] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("1", "1", ModelManagement.Cmd_ReceivePosition, "", 0, "no page part") },
+                [1] = new List<ModelManagement.TagContent> { new ModelManagement.TagContent("2", "1", ModelManagement.Cmd_ReceivePosition, "", 1, "a?b?c?page part") },
+            };
+            w.PlayBack(slots, 0, 1);
+            for (int i = 0; i < 50 && page == null; i++) Thread.Sleep(100);
+            Assert.Equal("page part", page);
             ModelManagement.isPlayBack = false;
             w.PlayBack(play, first, last);
             Thread.Sleep(300);

@@ -118,6 +118,8 @@ public class SqlTests
         Assert.Equal("I0.2", signals.Rows.Cast<DataRow>().Single()["TagAddress"]);
         int id = Convert.ToInt32(signals.Rows[0]["ID"]);
         Assert.Equal(2, SqlSignal.SelectSignal().Rows.Count);
+        SqlSignal.CreateSignal(false, "Bool", "Reset", "I0.3", "BOOL", false, "", "", "");
+        Assert.Equal(3, SqlSignal.SelectSignal().Rows.Cast<DataRow>().Select(r => r["ID"]).Distinct().Count());
         SqlSignal.UpdateSignal(id, true, "Stop", false, "Bool", "Stop", "I0.2", "BOOL", true, "", "", "");
         SqlSimPanel.UpdateSimSignal(id, 1, 0, 1, "True");
         DataTable sim = SqlSimPanel.SelectSimSignal();

@@ -186,7 +186,7 @@ namespace DalmeVex
                 string err1;
                 if (tableName == "t_Project")
                 {
-                    string projectName = rowData.Split(',')[0].Replace("N\'", "");
+                    string projectName = rowData.Split(',')[0].Replace("N\'", "").Trim('\'');
                     sql_Str = "Insert into t_Project(ProjectName,ProjectCode) Values('" + projectName + "'," + SqlOperation.projectCode + ")";
                 }
                 else
@@ -912,7 +912,7 @@ namespace DalmeVex
 
             public static DataTable SelectActTree(bool isComplexAct)
             {
-                string sql_Str = "select ActCode,ActName from t_SimGantt_Act where IsComplexAct=" + isComplexAct + ""
+                string sql_Str = "select ActCode,ActName from t_SimGantt_Act where IsComplexAct=" + (isComplexAct ? 1 : 0) + ""
                         + " and ProjectCode=" + SqlOperation.projectCode + " order by ActCode";
                 DataSet dataSet;
                 string err1;
@@ -1060,7 +1060,7 @@ namespace DalmeVex
             {
                 string sql_Str = "Update t_SimGantt_CraftTree set CraftTypeCode=" + craftDeviceTypeCode + " Where CraftCode=" + craftCode + ""
                             + " Insert into t_SimGantt_Act(ActName,ActPlayData,ProjectCode,ActCode)"
-                            + " values('" + SqlText(craftName) + "','" + SqlText(craftPlayData) + "'," + SqlOperation.projectCode + "," + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_Act", "ActCode", "") + ")";
+                            + " values('" + SqlText(craftName) + "','" + SqlText(craftPlayData) + "'," + SqlOperation.projectCode + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_Act", "ActCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1164,7 +1164,7 @@ namespace DalmeVex
             {
                 string sql_Str = @"Insert into t_Script_InternalVar_Logical(InternalVar,LogicalExpression,ProjectCode,InternalVarCode) 
                                 values('"+SqlText(internalVar)+ "'" + " ,'" + SqlText(logicalExpression) + "',"+SqlOperation.projectCode+
-                                    ",(" + SqlOperation.OutMax.GetMax_AddOne("t_Script_InternalVar_Logical", "InternalVarCode", "") + "))";
+                                    ",(" + SqlOperation.OutMax.GetMax_AddOne("t_Script_InternalVar_Logical", "InternalVarCode", SqlOperation.projectCode.ToString()) + "))";
       
                 DataSet dataSet;
                 string err1;
@@ -1280,17 +1280,17 @@ namespace DalmeVex
             public static DataTable CreateSignal(bool memory, string type, string robotSignalName, string address, string iecFormat, bool plcConnection, string externalConnection, string resources, string explain)
             {
                 string sql_Str = "Insert into t_Signal_Viewer(TagMemory,TagType,TagName,TagAddress,TagIecFormat,TagPlcConnection,TagExternalConnection,TagResources,TagExplain,ProjectCode,ID)"
-                                + " values(" + memory
+                                + " values(" + (memory ? 1 : 0)
                                 + ",'" + SqlText(type) + "'"
                                 + ",'" + SqlText(robotSignalName) + "'"
                                 + ",'" + SqlText(address) + "'"
                                 + ",'" + SqlText(iecFormat) + "'"
-                                + "," + plcConnection
+                                + "," + (plcConnection ? 1 : 0)
                                 + ",'" + SqlText(externalConnection) + "'"
                                 + ",'" + SqlText(resources) + "'"
                                 + ",'" + SqlText(explain) + "'"
                                 + "," + SqlOperation.projectCode + ""
-                                + "," + SqlOperation.OutMax.GetMax("t_Signal_Viewer", "ID", "") + ")";
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_Signal_Viewer", "ID", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1299,23 +1299,23 @@ namespace DalmeVex
 
             public static void AddOrUpdateSignal(string signalName, bool memory, string type, string robotSignalName, string address, string iecFormat, bool plcConnection, string externalConnection, string resources, string explain,string opName)
             {
-                string sql_Str = "update t_Signal_Viewer set TagMemory=" + memory+",TagType='"+SqlText(type)+"'"
+                string sql_Str = "update t_Signal_Viewer set TagMemory=" + (memory ? 1 : 0)+",TagType='"+SqlText(type)+"'"
                                 + ",TagName='"+SqlText(robotSignalName)+"'"
                                 + ",TagAddress='"+SqlText(address)+"'"
                                 + ",TagIecFormat='"+SqlText(iecFormat)+"'"
-                                + ",TagPlcConnection="+plcConnection
+                                + ",TagPlcConnection="+(plcConnection ? 1 : 0)
                                 + ",TagExternalConnection='"+SqlText(externalConnection)+"'"
                                 + ",TagResources='"+SqlText(resources)+"'"
                                 + ",TagExplain='"+SqlText(explain)+"',OpName='"+SqlText(opName)+"'"
                                 + " where TagName='" + SqlText(signalName) + "' and ProjectCode=" + SqlOperation.projectCode + ""
                                 + " IF @@ROWCOUNT=0"
                                 + " Insert into t_Signal_Viewer(TagMemory,TagType,TagName,TagAddress,TagIecFormat,TagPlcConnection,TagExternalConnection,TagResources,TagExplain,ProjectCode,ID)"
-                                + " values(" + memory
+                                + " values(" + (memory ? 1 : 0)
                                 + ",'" + SqlText(type) + "'"
                                 + ",'" + SqlText(robotSignalName) + "'"
                                 + ",'" + SqlText(address) + "'"
                                 + ",'" + SqlText(iecFormat) + "'"
-                                + "," + plcConnection
+                                + "," + (plcConnection ? 1 : 0)
                                 + ",'" + SqlText(externalConnection) + "'"
                                 + ",'" + SqlText(resources) + "'"
                                 + ",'" + SqlText(explain) + "'"
@@ -1366,11 +1366,11 @@ namespace DalmeVex
 
             public static DataTable UpdateSignal(int id,bool checkedThis, string signalName, bool memory, string type, string robotSignalName, string address, string iecFormat, bool plcConnection, string externalConnection, string resources, string explain)
             {
-                string sql_Str = "update t_Signal_Viewer set IsSigSim="+checkedThis+",TagName='"+SqlText(signalName)+"',TagMemory=" + memory + ",TagType='" + SqlText(type) + "'"
+                string sql_Str = "update t_Signal_Viewer set IsSigSim="+(checkedThis ? 1 : 0)+",TagMemory=" + (memory ? 1 : 0) + ",TagType='" + SqlText(type) + "'"
                                 + ",TagName='" + SqlText(robotSignalName) + "'"
                                 + ",TagAddress='" + SqlText(address) + "'"
                                 + ",TagIecFormat='" + SqlText(iecFormat) + "'"
-                                + ",TagPlcConnection=" + plcConnection
+                                + ",TagPlcConnection=" + (plcConnection ? 1 : 0)
                                 + ",TagExternalConnection='" + SqlText(externalConnection) + "'"
                                 + ",TagResources='" + SqlText(resources) + "'"
                                 + ",TagExplain='" + SqlText(explain) + "'"
@@ -1412,7 +1412,7 @@ namespace DalmeVex
                                 + "," + p_Base[4] + ""
                                 + "," + p_Base[5] + ""
                                 + "," + SqlOperation.projectCode + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", "") + ")";
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1438,7 +1438,7 @@ namespace DalmeVex
                                 + "," + p_Base[4] + ""
                                 + "," + p_Base[5] + ""
                                 + "," + SqlOperation.projectCode + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", "") + ")";
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1532,7 +1532,7 @@ namespace DalmeVex
             public static void AddCraftGroup(string craftGroupName)
             {
                   string sql_Str = "Insert into t_SimGantt_CraftTree(CraftName,ProjectCode,CraftCode)"
-                                +" values('"+SqlText(craftGroupName)+"',"+SqlOperation.projectCode+","+SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", "") +")";
+                                +" values('"+SqlText(craftGroupName)+"',"+SqlOperation.projectCode+",("+SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", SqlOperation.projectCode.ToString()) +"))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1545,7 +1545,7 @@ namespace DalmeVex
                             + ",'" + SqlText(craftName) + "'"
                             + "," + keepTime
                             + "," + SqlOperation.projectCode + ""
-                            + "," + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", "") + ")";
+                            + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1566,8 +1566,8 @@ namespace DalmeVex
                                 + "," + rx0
                                 + "," + ry0
                                 + "," + rz0
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", "") + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", "") + ")";
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", SqlOperation.projectCode.ToString()) + ")"
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(sql_Str, connectionString, out dataSet, out err1);
@@ -1586,8 +1586,8 @@ namespace DalmeVex
                 string sql_Str = "declare @CraftCode int=" + craftCode + ""
                             + " Insert into t_SimGantt_CraftTree(CraftGroupCode,CraftName,CraftTypeCode,ModelCode,ProjectCode,X0,Y0,Z0,RX0,RY0,RZ0,CraftCode,SequenceNo)"
                             + " select CraftGroupCode,'" + SqlText(craftName) + "',CraftTypeCode,ModelCode," + SqlOperation.projectCode + ",X0,Y0,Z0,RX0,RY0,RZ0"
-                            + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", "") + ")"
-                            + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", "") + ")"
+                            + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_SimGantt_CraftTree", "CraftCode", SqlOperation.projectCode.ToString()) + ")"
+                            + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", SqlOperation.projectCode.ToString()) + ")"
                             + " from t_SimGantt_CraftTree where CraftCode=@CraftCode"
                             + " select * from t_ModelProcess where CraftCode=@CraftCode order by SequenceNo";
                 DataSet dataSet;
@@ -1603,7 +1603,7 @@ namespace DalmeVex
                         int useTime = Convert.ToInt32(table.Rows[i]["UseTime"]);
                         DataLinkMesWork.SQLCommon.ExecuteDataset("Insert into t_ModelProcess(SequenceNo,UseTime,CraftCode,ProjectCode,ProcessCode)" +
                             " values(" + sequenceNo + "," + useTime + ",(select Max(CraftCode) from t_SimGantt_CraftTree)," + SqlOperation.projectCode + "" +
-                            ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", "") + "))", connectionString, out dataSet, out err1);
+                            ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelProcess", "ProcessCode", SqlOperation.projectCode.ToString()) + "))", connectionString, out dataSet, out err1);
                     }
                 }
             }
@@ -1671,9 +1671,9 @@ namespace DalmeVex
                                 + "," + rzb + ""
                                 + "," + zb_offset + ""
                                 + "," + orderNo + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", "") + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", "") + ""
-                                + "," + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", "") + ")";
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", SqlOperation.projectCode.ToString()) + ")"
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", SqlOperation.projectCode.ToString()) + ")"
+                                + ",(" + SqlOperation.OutMax.GetMax_AddOne("t_ModelTree", "ModelCode", SqlOperation.projectCode.ToString()) + "))";
                 DataSet dataSet;
                 string err1;
                 DataLinkMesWork.SQLCommon.ExecuteDataset(base_sql, connectionString, out dataSet, out err1);
@@ -1808,7 +1808,7 @@ namespace DalmeVex
                     int value = Convert.ToInt32(table.Rows[i]["Code"]);
                     if(dict.ContainsKey(key))
                     {
-                        break;
+                        continue;
                     }
                     dict.Add(key, value);
                 }
