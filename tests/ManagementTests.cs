@@ -55,6 +55,10 @@ public class ManagementTests
             peer.Send("RequestModelName");
             Assert.Equal("//DalmeVex|RequestModelName|[]", peer.Next());
             Assert.Equal(0, w.Seen.Count);
+            // A robot position for an unknown model fails, and the next one is still handled.
+            string[] robot = { "Position", "RobotTcpCurr", "9", "{}" };
+            Assert.Throws<KeyNotFoundException>(() => w.Handler_RobotCurr(robot));
+            Assert.Throws<KeyNotFoundException>(() => w.Handler_RobotCurr(robot));
             w.ConnDiscon_All();
             Assert.True(peer.Closed.Wait(5000));
         }

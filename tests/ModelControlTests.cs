@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using DalmeVex;
 using Global;
 using Xunit;
@@ -100,5 +101,14 @@ public class ModelControlTests
             Assert.Equal("//Obj|100|0|7|0.5|0|0|0|0|0|0|", peer.Next());
             Assert.Equal(1, m.End_X);
         }
+        // The browser route takes what follows a third '?', which these frames lack: each failed
+        // frame is passed over, and the closing frame's failure reaches the caller.
+        GlobalVar.CefSend_Give(s => { });
+        ModelControl page = Control(null, "1");
+        page.Play();
+        Assert.True(Task.Run(() => page.DirectPlayRobot_Rad(new double[6], new double[6], 80)).Wait(5000));
+        Task play = Task.Run(() => page.DirectPlay(0, 0, 0, 0, 0, 0, 80, 0, 0, 0, 0, 0, 80));
+        Assert.True(((IAsyncResult)play).AsyncWaitHandle.WaitOne(5000));
+        Assert.IsType<IndexOutOfRangeException>(play.Exception.InnerException);
     }
 }

@@ -580,11 +580,11 @@ namespace DalmeVex
                             SendTo(GetSendStrFirst(CurrX, CurrY, CurrZ, CurrRX, CurrRY, CurrRZ));
                         else
                             SendTo(GetSendStr_临时(CurrX, CurrY, CurrZ, CurrRX, CurrRY, CurrRZ));
-                        playIndex++;
                     }
                     catch (Exception ex)
                     {
                     }
+                    playIndex++;
                 }
                 Thread.Sleep(dataSendInterval);
             }
@@ -633,11 +633,11 @@ namespace DalmeVex
                         SendTo(
                             GetSendStr_Robot_Rad(cj[0],cj[1], cj[2], cj[3], cj[4], cj[5], 0)
                         );
-                        playIndex++;
                     }
                     catch (Exception ex)
                     {
                     }
+                    playIndex++;
                 }
                 Thread.Sleep(dataSendInterval);
             }
@@ -699,11 +699,11 @@ namespace DalmeVex
                         }
 
                         SendTo(GetSendStr(Curr_X, Curr_Y, Curr_Z, Curr_RX, Curr_RY, Curr_RZ));
-                        playIndex++;
                     }
                     catch (Exception ex)
                     {
                     }
+                    playIndex++;
                 }
                 Thread.Sleep(dataSendInterval);
             }

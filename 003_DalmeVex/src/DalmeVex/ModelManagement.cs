@@ -28,7 +28,7 @@ namespace DalmeVex
         {
             playBackTime = 0;
             modelControls = new ConcurrentDictionary<int, ModelControl>();
-            craftThreads = new Dictionary<int, Thread>();
+            craftThreads = new ConcurrentDictionary<int, Thread>();
             tagNameById = new Dictionary<int, string>();
         }
         public static bool isPlayBack = true;
@@ -641,11 +641,11 @@ namespace DalmeVex
                                     }
                                 }
                             }
-                            playBackTime++;
                         }
                         catch (Exception)
                         {
                         }
+                        playBackTime++;
                     }
                 }
                 ).Start();
@@ -762,16 +762,16 @@ namespace DalmeVex
             IDictionary<int, FrameD<long, IList<string>>> dictTcpData = new Dictionary<int, FrameD<long, IList<string>>>();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                int modelCode = Convert.ToInt32(dt.Rows[i]["ModelCode"]);
+                int craftCode = Convert.ToInt32(dt.Rows[i]["CraftCode"]);
                 int startTime = Convert.ToInt32(dt.Rows[i]["usageTime"]);
                 int craftTime = Convert.ToInt32(dt.Rows[i]["CraftTime"]);
 
                 listEndTime.Add(startTime + craftTime);
 
-                dictTcpData.Add(modelCode, new FrameD<long, IList<string>>
+                dictTcpData.Add(craftCode, new FrameD<long, IList<string>>
                 {
                     StartFrame = startTime / frameValue,
-                    Data = OutputCraftDataP(modelCode, frameValue)
+                    Data = OutputCraftDataP(craftCode, frameValue)
                 });
             }
             int maxTime = listEndTime.Max();
@@ -926,7 +926,7 @@ namespace DalmeVex
                 {
                     TimeSpan ts = DateTime.Now - dt_Now;
                     DateTime dt1 = new DateTime(ts.Ticks);
-                    ShowStopwatch(dt1.ToString("时:分:秒:毫秒"));
+                    ShowStopwatch(dt1.ToString("HH:mm:ss:fff"));
                     long currFileTime = DateTime.Now.ToFileTimeUtc();
                     long currCostTime = (currFileTime - originTime) / 10000;
                     if (currCostTime > endTimeMax)
@@ -1050,7 +1050,7 @@ namespace DalmeVex
         }
 
 
-        private static IDictionary<string, string> tagValueCache = new Dictionary<string, string>();
+        private static IDictionary<string, string> tagValueCache = new ConcurrentDictionary<string, string>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TagIDTrigger_RunTimeLoaded(string tagID, string tagValue)
@@ -1152,7 +1152,7 @@ namespace DalmeVex
         {
             playBackTime = 0;
             modelControls = new ConcurrentDictionary<int, ModelControl>();
-            craftThreads = new Dictionary<int, Thread>();
+            craftThreads = new ConcurrentDictionary<int, Thread>();
             tagNameById = new Dictionary<int, string>();
             Load_Trig_3DModel_Movement_Interface(connectionString);
 
@@ -1530,19 +1530,25 @@ namespace DalmeVex
             if (isRobotCurrReady)
             {
                 isRobotCurrReady = false;
-                int modelCode = Convert.ToInt32(dataSplit[2]);
-                int modelTypeCode = dc_ModelCode_ModelAttribute[modelCode].ModelTypeCode;
-                string jsonData = dataSplit[3];
-                PositionJsonReader.ParseRawPositions(jsonData, out double[] pos_J7, out double[] pos_J1_J7, out double[] tcp);
-                var pos_J7_m = UnitConverter.ThreeJsToMatlab(pos_J7);
-                var pos_J1_J7_m = UnitConverter.ThreeJsToMatlab(pos_J1_J7);
-                RobotData(pos_J7, pos_J1_J7, pos_J7_m, pos_J1_J7_m);
-                double[] j = InverseKinematics_BT(modelTypeCode, pos_J7_m, pos_J1_J7_m, out bool success);
-                if (success)
+                try
                 {
-                    ActualRobotMotion_Rad(modelTypeCode, j[0], j[1], j[2], j[3], j[4], j[5], 1);
+                    int modelCode = Convert.ToInt32(dataSplit[2]);
+                    int modelTypeCode = dc_ModelCode_ModelAttribute[modelCode].ModelTypeCode;
+                    string jsonData = dataSplit[3];
+                    PositionJsonReader.ParseRawPositions(jsonData, out double[] pos_J7, out double[] pos_J1_J7, out double[] tcp);
+                    var pos_J7_m = UnitConverter.ThreeJsToMatlab(pos_J7);
+                    var pos_J1_J7_m = UnitConverter.ThreeJsToMatlab(pos_J1_J7);
+                    RobotData(pos_J7, pos_J1_J7, pos_J7_m, pos_J1_J7_m);
+                    double[] j = InverseKinematics_BT(modelTypeCode, pos_J7_m, pos_J1_J7_m, out bool success);
+                    if (success)
+                    {
+                        ActualRobotMotion_Rad(modelTypeCode, j[0], j[1], j[2], j[3], j[4], j[5], 1);
+                    }
                 }
-                isRobotCurrReady = true;
+                finally
+                {
+                    isRobotCurrReady = true;
+                }
             }
         }
 
