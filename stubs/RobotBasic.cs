@@ -21,10 +21,35 @@ namespace RobotBasic
             return v;
         }
 
+        private static double[] Vector(MWArray array)
+        {
+            return (double[])((MWNumericArray)array).ToVector(MWArrayComponent.Real);
+        }
+
+        /// <summary>steps rows going in a straight line from a to b.</summary>
+        private static MWNumericArray Line(double[] a, double[] b, int steps)
+        {
+            double[,] rows = new double[steps, a.Length];
+            for (int s = 0; s < steps; s++)
+                for (int i = 0; i < a.Length; i++)
+                    rows[s, i] = steps == 1 ? b[i] : a[i] + (b[i] - a[i]) * s / (steps - 1);
+            return rows;
+        }
+
         /// <summary>Joints: the target pose's six values, argsin[1..6].</summary>
         public void ikine_R6_BT(int nargout, ref MWArray[] argsout, MWArray[] argsin)
         {
             argsout[0] = (MWNumericArray)Six(argsin, 1);
+        }
+
+        public void ikine_R6(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            ikine_R6_BT(nargout, ref argsout, argsin);
+        }
+
+        public void ikine6s_R6(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            ikine_R6_BT(nargout, ref argsout, argsin);
         }
 
         public void ikine6s_R6_BT(int nargout, ref MWArray[] argsout, MWArray[] argsin)
@@ -33,14 +58,14 @@ namespace RobotBasic
         }
 
         /// <summary>
-        /// Pose: the joint vector argsin[1] plus the base frame argsin[2..7]. Given with a trailing
-        /// robot type (15 inputs) it is a 1x6 row; otherwise a 4x4 transform with the position in
-        /// its last column.
+        /// Pose: the joint vector argsin[1] plus the base frame argsin[2..7], if given. Given with a
+        /// trailing robot type (15 inputs) it is a 1x6 row; otherwise a 4x4 transform with the
+        /// position in its last column.
         /// </summary>
         public void fkine_R1_BT(int nargout, ref MWArray[] argsout, MWArray[] argsin)
         {
-            double[] j = (double[])((MWNumericArray)argsin[1]).ToVector(MWArrayComponent.Real);
-            double[] b = Six(argsin, 2);
+            double[] j = Vector(argsin[1]);
+            double[] b = argsin.Length > 2 ? Six(argsin, 2) : new double[6];
             double[] p = new double[6];
             for (int i = 0; i < 6; i++) p[i] = (i < j.Length ? j[i] : 0) + b[i];
             if (argsin.Length == 15)
@@ -49,21 +74,36 @@ namespace RobotBasic
                 argsout[0] = (MWNumericArray)new double[,] { { 1, 0, 0, p[0] }, { 0, 1, 0, p[1] }, { 0, 0, 1, p[2] }, { 0, 0, 0, 1 } };
         }
 
-        /// <summary>Steps: stepCount (argsin[25]) rows going in a straight line from argsin[1..6] to argsin[7..12].</summary>
+        public void fkine_R1(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            fkine_R1_BT(nargout, ref argsout, argsin);
+        }
+
+        /// <summary>Steps: stepCount (the last input) rows going in a straight line from argsin[1..6] to argsin[7..12].</summary>
         public void ikine_P2_BT(int nargout, ref MWArray[] argsout, MWArray[] argsin)
         {
-            double[] a = Six(argsin, 1), b = Six(argsin, 7);
-            int steps = (int)At(argsin, 25);
-            double[,] rows = new double[steps, 6];
-            for (int s = 0; s < steps; s++)
-                for (int i = 0; i < 6; i++)
-                    rows[s, i] = steps == 1 ? b[i] : a[i] + (b[i] - a[i]) * s / (steps - 1);
-            argsout[0] = (MWNumericArray)rows;
+            argsout[0] = Line(Six(argsin, 1), Six(argsin, 7), (int)At(argsin, argsin.Length - 1));
         }
 
         public void ikine6s_P2_BT(int nargout, ref MWArray[] argsout, MWArray[] argsin)
         {
             ikine_P2_BT(nargout, ref argsout, argsin);
+        }
+
+        public void ikine_P2(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            ikine_P2_BT(nargout, ref argsout, argsin);
+        }
+
+        public void ikine6s_P2(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            ikine_P2_BT(nargout, ref argsout, argsin);
+        }
+
+        /// <summary>Steps: stepCount (argsin[2]) rows going in a straight line from the joints argsin[0] to argsin[1].</summary>
+        public void jtraj_R(int nargout, ref MWArray[] argsout, MWArray[] argsin)
+        {
+            argsout[0] = Line(Vector(argsin[0]), Vector(argsin[1]), (int)At(argsin, 2));
         }
 
         /// <summary>Drawing needs a plotting window, which is not here; the joints are handed back.</summary>

@@ -15,8 +15,8 @@ namespace DalmeVex
 	public class Robot_I_P_Sln
 	{
 		/// <summary>
-		/// Geometry per robot model, loaded once into static fields shared by all instances and
-		/// filled by the first constructor call.
+		/// Geometry per robot model, loaded into static fields shared by all instances and
+		/// filled by each constructor call.
 		/// </summary>
 		private static Dictionary<string, MWNumericArray> robotParams;
 
@@ -45,8 +45,8 @@ namespace DalmeVex
 		}
 
 		/// <summary>
-		/// Each construction reloads from the database and Adds to the static dictionaries, so a
-		/// second instance throws ArgumentException on a duplicate key.
+		/// Each construction reloads from the database into the static dictionaries, replacing the
+		/// entries that an earlier instance loaded.
 		/// </summary>
 		public Robot_I_P_Sln()
 		{
@@ -80,18 +80,18 @@ namespace DalmeVex
 						parameters.Add(angle4);
 					}
 				}
-				robotParams.Add(robotModel, new MWNumericArray(6, 6, parameters.ToArray()));
+				robotParams[robotModel] = new MWNumericArray(6, 6, parameters.ToArray());
 				// The robot type is read from the first row only, so a model with no rows throws
 				// here.
 				int robotType = Convert.ToInt32(robotInfo.Rows[0][StringResources.StringTable.jP07YDf6yv(9964)]);
-				robotTypes.Add(robotModel, robotType);
+				robotTypes[robotModel] = robotType;
 			}
 			DataTable bindTable = SqlRobot.Select_ModelBindRobot();
 			for (int i = 0; i < bindTable.Rows.Count; i++)
 			{
 				int modelCode = Convert.ToInt32(bindTable.Rows[i][StringResources.StringTable.jP07YDf6yv(5856)]);
 				string robotModel = bindTable.Rows[i][StringResources.StringTable.jP07YDf6yv(9974)].ToString();
-				modelRobotMap.Add(modelCode, robotModel);
+				modelRobotMap[modelCode] = robotModel;
 			}
 		}
 
@@ -143,8 +143,8 @@ namespace DalmeVex
 		}
 
 		/// <summary>
-		/// Unlike the overload taking a model code, this one does not report failure: a solver
-		/// exception also gives six zeros.
+		/// Unlike the overload taking a model code, this one has no success flag: a solver
+		/// exception gives null.
 		/// </summary>
 		public double[] InverseKinematics_6s_BT(string robotModel, double[] pt1, double[] pt3)
 		{
@@ -183,6 +183,7 @@ namespace DalmeVex
 			}
 			catch (Exception)
 			{
+				array = null;
 			}
 			return array;
 		}

@@ -91,6 +91,7 @@ namespace RobotWorkFunctin
             // is returned. Callers can only detect failure by checking for zero entries.
             try
             {
+                base.ikine6s_P2(1, ref argsout, argsin);
                 Jarrys = MWNumericArrayToList((MWNumericArray)argsout[0]);
             }
             catch
@@ -141,6 +142,7 @@ namespace RobotWorkFunctin
             (MWNumericArray)stepCount };
             try
             {
+                base.ikine6s_P2(1, ref argsout, argsin);
                 Jarrys = (MWNumericArray)argsout[0];
                 //　值將無須進行取浮點小數位!!
             }
@@ -163,6 +165,7 @@ namespace RobotWorkFunctin
             (MWNumericArray)stepCount };
             try
             {
+                base.ikine6s_P2(1, ref argsout, argsin);
                 Jarrys = (MWNumericArray)argsout[0];
                 //　值將無須進行取浮點小數位!!
             }
@@ -193,6 +196,7 @@ namespace RobotWorkFunctin
             (MWNumericArray)stepCount };
             try
             {
+                base.ikine_P2(1, ref argsout, argsin);
                 Jarrys = MWNumericArrayToList((MWNumericArray)argsout[0]);
             }
             catch
@@ -246,6 +250,7 @@ namespace RobotWorkFunctin
                 (MWNumericArray)stepCount };
             try
             {
+                base.jtraj_R(1, ref argsout, argsin);
                 Jarrys = MWNumericArrayToList((MWNumericArray)argsout[0]);
             }
             catch
@@ -259,15 +264,15 @@ namespace RobotWorkFunctin
         /// </summary>
         public double[] ikine_R6(string linkName,double[] pt1)
         {
-            // Six zeros are the result when the call or conversion fails, because the catch below
-            // discards the exception. A caller cannot tell this apart from a genuine all-zero
-            // joint solution.
+            // Null is the result when the call or conversion fails, so a caller can tell it apart
+            // from a genuine all-zero joint solution.
             double[] Jarrys = new double[6];           
             MWNumericArray curLink = (MWNumericArray)RobotWorkModel.Model.GetRobotLinks(linkName);
             MWArray[] argsout = new MWArray[1];
             MWArray[] argsin = new MWArray[] { curLink, (MWNumericArray)pt1[0], (MWNumericArray)pt1[1], (MWNumericArray)pt1[2], (MWNumericArray)pt1[3], (MWNumericArray)pt1[4], (MWNumericArray)pt1[5] };
             try
             {
+                base.ikine_R6(1, ref argsout, argsin);
                 System.Array vals = (System.Array)((MWNumericArray)argsout[0]).ToVector(MWArrayComponent.Real);
                 // After a successful call the length is whatever the routine returned, which is
                 // not necessarily six.
@@ -275,7 +280,7 @@ namespace RobotWorkFunctin
                 Jarrys = JRound(Jarrys);
             }
             catch
-            { }
+            { Jarrys = null; }
             return Jarrys;
         }
         
@@ -284,7 +289,7 @@ namespace RobotWorkFunctin
         /// </summary>
         public double[] ikine_R6_BT(string linkName, double[] pt1, double[] pt3, double[] pt4,int mdh)
         {
-            // On failure the six zeros set here are returned unchanged.
+            // On failure null is returned.
             double[] Jarrys = new double[6];
             MWNumericArray curLink = (MWNumericArray)RobotWorkModel.Model.GetRobotLinks(linkName);
             MWArray[] argsout = new MWArray[1];
@@ -302,7 +307,7 @@ namespace RobotWorkFunctin
                 Jarrys = JRound(Jarrys);
             }
             catch
-            { }
+            { Jarrys = null; }
             return Jarrys;
         }
         public double[] ikine6s_R6(double[] pt1)
@@ -328,12 +333,13 @@ namespace RobotWorkFunctin
             MWArray[] argsin = new MWArray[] { curLink, (MWNumericArray)pt1[0], (MWNumericArray)pt1[1], (MWNumericArray)pt1[2], (MWNumericArray)pt1[3], (MWNumericArray)pt1[4], (MWNumericArray)pt1[5] };
             try
             {
+                base.ikine6s_R6(1, ref argsout, argsin);
                 System.Array vals = (System.Array)((MWNumericArray)argsout[0]).ToVector(MWArrayComponent.Real);
                 Jarrys = (double[])vals;
                 Jarrys = JRound(Jarrys);
             }
             catch
-            { }
+            { Jarrys = null; }
             return Jarrys;
         }
         /// <summary>
@@ -357,7 +363,7 @@ namespace RobotWorkFunctin
                 Jarrys = JRound(Jarrys);
             }
             catch
-            { }
+            { Jarrys = null; }
             return Jarrys;
         }
         public double[] fkine_R1(double[] J)
@@ -380,6 +386,7 @@ namespace RobotWorkFunctin
             double[,] Ur2;
             // There is no try here. A failure in the routine or the conversion propagates to the
             // caller, unlike the inverse-kinematics methods.
+            base.fkine_R1(1, ref argsout, argsin);
             System.Array vals = (System.Array)((MWNumericArray)argsout[0]).ToVector(MWArrayComponent.Real);
             Ur2 = (double[,])TRound((MWNumericArray)argsout[0]);
             // The result is read as a 4x4 homogeneous transform whose column 3, rows 0 to 2, hold
