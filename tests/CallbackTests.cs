@@ -53,5 +53,15 @@ public class CallbackTests : IMMarker, IProjectMarker, IIERR
         page.ExecMsg += s => fromPage = s;
         page.receivemsg("Position|Tcp");
         Assert.Equal("Position|Tcp", fromPage);
+        page.invoke("Position|Model");
+        Assert.Equal("Position|Model", fromPage);
+
+        // A new GlobalVar, made and dropped, leaves the shared sender in place.
+        GlobalVar.CefSend_Give(s => sent = s);
+        this.GetIGlobalVar();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GlobalVar.CefSend("kept");
+        Assert.Equal("kept", sent);
     }
 }

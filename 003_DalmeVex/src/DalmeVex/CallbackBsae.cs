@@ -14,8 +14,9 @@ namespace DalmeVex
 
         /// <summary>
         /// Entry point for messages from the page; does nothing when ExecMsg has no subscriber.
+        /// A subclass that raises its own ExecMsg takes the message over.
         /// </summary>
-        public void invoke(string msg)
+        public virtual void invoke(string msg)
         {
             ExecMsg?.Invoke(msg);
         }

@@ -9,6 +9,8 @@ namespace DalmeVex
     {
 
         public event Action<string> ExecMsg;
+
+        public override void invoke(string msg) => receivemsg(msg);
         /// <summary>
         /// js接口
         /// </summary>

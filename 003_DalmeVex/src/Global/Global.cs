@@ -414,7 +414,7 @@ namespace Global
 
         /// <summary>
         /// Static, so a project-name callback registered through any instance is seen by all
-        /// instances; constructing or finalizing any instance resets it to null for everyone.
+        /// instances.
         /// </summary>
         public static Func<string, bool> projectNameFunc{ get; set; }
 
@@ -432,18 +432,13 @@ namespace Global
             closeSeatOperationForm = null;
             currPostionInfoHandler_SeatOperation = null;
             currTreeSelectModelHandler_SeatOperation = null;
-            // cefSend and projectNameFunc are static, so creating any new GlobalVar clears the
-            // callbacks registered by earlier instances as well.
-            cefSend = null;
-            projectNameFunc = null;
         }
 
         // 析构函数
         ~GlobalVar()
         {
-            // Runs on the finalizer thread when an instance is collected; the static members
-            // cleared here (transitionEditorPageScriptNameUpdate, cefSend, projectNameFunc) are
-            // shared, so this also clears them for every live instance.
+            // Runs on the finalizer thread when an instance is collected; the shared static
+            // callbacks stay for the live instances.
             refreshCraftTree = null;
             transmitCraftGroup = null;
             transmitModelName = null;
@@ -451,9 +446,6 @@ namespace Global
             closeSeatOperationForm = null;
             currPostionInfoHandler_SeatOperation = null;
             currTreeSelectModelHandler_SeatOperation = null;
-            transitionEditorPageScriptNameUpdate = null;
-            cefSend = null;
-            projectNameFunc = null;
         }
 
         /// <summary>
@@ -766,8 +758,7 @@ namespace Global
         /// </summary>
         public static bool CefSend_IsNull()
         {
-            // Checks the shared static sender; may turn true after another instance is
-            // constructed.
+            // Checks the shared static sender.
             if (cefSend is { }) return false;
             return true;
         }
