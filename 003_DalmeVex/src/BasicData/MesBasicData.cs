@@ -44,9 +44,9 @@ namespace BasicData
 			{
 				objTable.Columns.Add(array[j]);
 			}
-			DataRow objRow = objTable.NewRow();
 			for (int i = 1; i < allLines.Length; i++)
 			{
+				DataRow objRow = objTable.NewRow();
 				string[] array2 = allLines[i].Split(new char[]
 				{
 					'\t'
