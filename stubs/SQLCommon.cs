@@ -60,7 +60,6 @@ namespace DataLinkMesWork
             catch (Exception ex)
             {
                 err = ex.Message;
-                System.IO.File.AppendAllText("/tmp/sqlerr.log", ex.Message + "\n  SQL: " + sql + "\n");
                 return false;
             }
             finally
